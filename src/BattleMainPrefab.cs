@@ -4,15 +4,6 @@ using System.Collections.Generic;
 using JsonConfig;
 using DG.Tweening;
 
-public enum GameState
-{
-    Runing = 0,     //运行
-    Pause = 1,      //暂停
-    Fail = 2,       //失败
-    Win = 3,        //胜利
-
-}
-
 /// <summary>
 /// Battle screen controller. One live instance is reachable through the static self, which Awake
 /// sets, so prefabs spawned during the fight can call back into it.
@@ -62,7 +53,7 @@ public class BattleMainPrefab : MonoBehaviour {
     //score
     public ImageNum ScoreLabel;
     // cur level difficulty                                
-    public EnDifficultType Gamedifficulty = EnDifficultType.Normal;
+    public EnDifficultType Gamedifficulty = EnDifficultType.Type_Nomal;
     private int evaluate=0;
     private int Sumscore = 0;
     //instance
@@ -353,7 +344,7 @@ public class BattleMainPrefab : MonoBehaviour {
         int Teach = PlayerPrefs.GetInt("Teach", 0);
         if (Teach == 0 && Curtollgate.id == 1)
         {
-            Invoke("TeachShow", 4f);
+            ec.Invoke("TeachShow", 4f);
         }
     }
 

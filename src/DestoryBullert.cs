@@ -117,7 +117,7 @@ public class DestoryBullert : MonoBehaviour {
                 }
                 if (BattleMainPrefab.self.Herotype == 2)
                 {
-                    if (weapontype == EnWeaponType.NORMAL)
+                    if (weapontype == EnWeaponType.Center)
                     {
                         GameManager.LoadPrefabRes(EFFECT_PATH+"Hero2Attack/Particles_Attack", transform, Vector3.zero);
                     }
@@ -145,7 +145,7 @@ public class DestoryBullert : MonoBehaviour {
                 }
                 if (TollgateDetailPrafab.self.HeroID == 2)
                 {
-                    if (weapontype == EnWeaponType.NORMAL)
+                    if (weapontype == EnWeaponType.Center)
                     {
                         GameManager.LoadPrefabRes(EFFECT_PATH + "Hero2Attack/Particles_Attack", transform, Vector3.zero);
                     }

@@ -97,7 +97,7 @@ public class Enemy : MonoBehaviour
         if (xPos == 7 || xPos == 8)
         {
 
-            if (Distance <= AttackRange + (9 - xPos) * 75)
+            if (Distance <= AttackRange + (xPos - 6) * 75)
             {
                 transform.localPosition -= new Vector3(1f, 0, 0);
             }

@@ -54,6 +54,10 @@ public class GameManager:MonoBehaviour
 	{
 		return LoadPrefabRes(strResName, self.UIRootNodeTF, new Vector3(0,0,0));
 	}
+	public static GameObject LoadPrefabRes(string strResName,Transform father)
+	{
+		return LoadPrefabRes(strResName, father, new Vector3(0,0,0));
+	}
 	public static GameObject LoadPrefabRes(string strResName,Vector3 vecPosition)
 	{
 		return LoadPrefabRes(strResName, self.UIRootNodeTF, vecPosition);

@@ -1,22 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-public enum EnMainType
-{
-	Type_Gold,
-	Type_Prop,
-	Type_Skill,
-	Type_Attack,
-	Type_Life,
-	Type_Critical,
-	Type_GoldRatio,
-	Type_LucyTimes,
-	Type_Gun,
-	Type_Energy,
-	Type_GunLevel,
-	Type_TecLevel,
-}
-public delegate void OnCloseWindowDelegete();
 public class LuckyPrefab : MonoBehaviour 
 {
 	public const string PREFAB_NAME = "Prefab/Lucky/LuckyPrefab";

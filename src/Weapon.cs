@@ -1,17 +1,6 @@
 using UnityEngine;
 using JsonConfig;
 
-//武器类型
-public enum EnWeaponType
-{
-	//中间
-	Center,
-	//左边
-	Left,
-	//右边
-	Right,
-}
-
 /// <summary>
 /// One gun slot of the defender: fires bullets of its configured id upward for the hero and
 /// downward otherwise.
@@ -82,7 +71,7 @@ public class Weapon : MonoBehaviour {
 			Vector3 from = transform.localRotation.eulerAngles;
 			// Picks a start angle so the tween back to 0 turns the short way. For example, a
 			// stored z of 350 maps to 350 again.
-			from.z = from.z>0?0:360 + from.z;
+			from.z = from.z>0?from.z:360 + from.z;
 			TweenRotation speedEffect4  = UITweener.Begin<TweenRotation>(this.gameObject,0.2f);
 			speedEffect4.from = from;
 			speedEffect4.to = Vector3.zero;

@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+
+/// <summary>The start: builds the scene, opens the menu, then reads a command a line from standard input.</summary>
+public static class Program
+{
+	public static void Main()
+	{
+		Console.OutputEncoding = System.Text.Encoding.UTF8;
+		GameScene.Build();
+		string line;
+		while (!EngineHost.quitRequested && (line = Console.ReadLine()) != null)
+		{
+			Console.WriteLine("> " + line);
+			Console.Write(GameScene.Run(line));
+		}
+	}
+}

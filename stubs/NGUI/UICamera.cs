@@ -1,0 +1,103 @@
+// Stand-in for the NGUI UI kit's UICamera: the camera that UI input goes through. The host
+// delivers the user's clicks, presses and drags to the object pointed at, and Describe prints what
+// the UI shows, since nothing is drawn.
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+	public static Camera currentCamera;
+
+	void Awake() { currentCamera = camera; }
+
+	/// <summary>The newest active object whose path ends with `path`.</summary>
+	public static GameObject Find(string path)
+	{
+		GameObject found = null;
+		foreach (GameObject go in Everything())
+		{
+			string full = PathOf(go);
+			if (full == path || full.EndsWith("/" + path)) found = go;
+		}
+		return found;
+	}
+
+	/// <summary>A disabled button or box takes no input.</summary>
+	static bool TakesInput(GameObject go)
+	{
+		UIButton button = go.GetComponent<UIButton>();
+		BoxCollider box = go.GetComponent<BoxCollider>();
+		return go.activeInHierarchy && (button == null || button.isEnabled) && (box == null || box.enabled);
+	}
+
+	public static bool Click(GameObject go)
+	{
+		if (!TakesInput(go)) return false;
+		go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+		return true;
+	}
+
+	public static bool Press(GameObject go, Vector3 screenPosition)
+	{
+		if (!TakesInput(go)) return false;
+		Input.mousePosition = screenPosition;
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		return true;
+	}
+
+	public static bool Release(GameObject go)
+	{
+		if (!TakesInput(go)) return false;
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		return true;
+	}
+
+	public static bool Drag(GameObject go, Vector2 delta)
+	{
+		if (!TakesInput(go)) return false;
+		Input.mousePosition = Input.mousePosition + (Vector3)delta;
+		go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+		return true;
+	}
+
+	/// <summary>Each active object that shows something, with what it shows.</summary>
+	public static string Describe()
+	{
+		StringBuilder sb = new StringBuilder();
+		foreach (GameObject go in Everything())
+		{
+			if (go.transform.parent != null && go.transform.parent.GetComponent<ImageNum>() != null) continue;
+			List<string> parts = new List<string>();
+			UILabel label = go.GetComponent<UILabel>();
+			if (label != null) parts.Add("\"" + label.text + "\"");
+			UISprite sprite = go.GetComponent<UISprite>();
+			if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) parts.Add("sprite " + sprite.spriteName);
+			UITexture texture = go.GetComponent<UITexture>();
+			if (texture != null && texture.mainTexture != null) parts.Add("texture " + texture.mainTexture.name);
+			ImageNum num = go.GetComponent<ImageNum>();
+			if (num != null) parts.Add("number " + num.num);
+			UIProgressBar bar = go.GetComponent<UIProgressBar>();
+			if (bar != null) parts.Add(string.Format("bar {0:0.00}", bar.value));
+			UIToggle toggle = go.GetComponent<UIToggle>();
+			if (toggle != null) parts.Add(toggle.value ? "[on]" : "[off]");
+			UIButton button = go.GetComponent<UIButton>();
+			if (button != null) parts.Add(button.isEnabled ? "[button]" : "[button disabled]");
+			else if (go.GetComponent<BoxCollider>() != null) parts.Add("[input]");
+			AudioSource music = go.GetComponent<AudioSource>();
+			if (music != null && music.loop && music.isPlaying) parts.Add("music " + music.clip.name);
+			if ((go.CompareTag("Player") || go.CompareTag("Enemy")) && currentCamera != null)
+			{
+				Vector3 s = currentCamera.WorldToScreenPoint(go.transform.position);
+				parts.Add(string.Format("{0} at screen ({1:0}, {2:0})", go.tag, s.x, s.y));
+			}
+			if (parts.Count > 0) sb.AppendLine(PathOf(go) + "  " + string.Join(" ", parts));
+		}
+		return sb.ToString();
+	}
+
+	static IEnumerable<GameObject> Everything() { return EngineHost.AllActive(); }
+
+	static string PathOf(GameObject go) { return EngineHost.PathOf(go); }
+}
