@@ -1,0 +1,188 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using JsonConfig;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Starts battles the way the detail screen does and fights them like a player.</summary>
+public abstract class BattleTest : GameTest
+{
+	protected BattleMainPrefab Battle(int stage, int hero = 1, EnDifficultType difficulty = EnDifficultType.Type_Nomal)
+	{
+		return BattleMainPrefab.Create(ClientConfigs.Self.CfgTollgate.FindItem<TollgateItem>(stage), hero, difficulty);
+	}
+
+	protected static List<Enemy> Enemies { get { return BattleMainPrefab.self.GetJudgeAllEnemy(); } }
+
+	protected static Vector3 OnScreen(Component c) { return GameManager.Self.cameralll.WorldToScreenPoint(c.transform.position); }
+
+	protected string Text(string path) { return Find(path).GetComponent<UILabel>().text; }
+
+	protected void Press(Component target)
+	{
+		Vector3 s = OnScreen(target);
+		Run(string.Format(CultureInfo.InvariantCulture, "press BattleMainPrefab {0:0} {1:0}", s.x, s.y));
+	}
+
+	/// <summary>Holds the press on the lowest enemy in view, following it by drags, until the wave is gone or time is up.</summary>
+	protected void Fight(float seconds)
+	{
+		bool held = false;
+		for (float t = 0; t < seconds && BattleMainPrefab.self != null && Enemies.Count > 0; t += 0.2f)
+		{
+			Enemy e = Enemies.Where(x => x.isVisible).OrderBy(x => x.transform.position.y).FirstOrDefault();
+			if (e != null && !held) Press(e);
+			else if (e != null)
+			{
+				Vector3 s = OnScreen(e) - Input.mousePosition;
+				Run(string.Format(CultureInfo.InvariantCulture, "drag BattleMainPrefab {0:0} {1:0}", s.x, s.y));
+			}
+			held |= e != null;
+			Wait(0.2f);
+		}
+		if (held && BattleMainPrefab.self != null) Run("release BattleMainPrefab");
+	}
+}
+
+public class StageTests : BattleTest
+{
+	[Fact]
+	public void OpeningDialogThenWavesThatAreShotDownForGoldWhileTheyFireBack()
+	{
+		Battle(3);
+		Assert.Equal("指挥官：敌人的大部队来了！", Text("DialogPrefab/Left"));
+		Run("click DialogPrefab");
+		Assert.Null(Find("DialogPrefab/Left"));
+		Assert.Equal("士兵：火力不够，快顶不住了！", Text("DialogPrefab/Right"));
+		Run("click DialogPrefab");
+		Assert.Null(Find("DialogPrefab"));
+		Wait(4.8f);
+		Assert.Empty(Enemies);
+		Wait(0.3f);
+		Assert.Equal(2, Enemies.Count);
+		Assert.Equal("敌军来袭", Text("NoticePrefab/Monster"));
+		Assert.Equal(1f, Find("WaveBar").GetComponent<UIProgressBar>().value);
+
+		Fight(20);
+		Assert.Empty(Enemies);
+		Assert.NotNull(Find("DeathPrefab"));
+		Assert.NotNull(Find("BattleGoldPrefab"));
+		Assert.True(Find("Tf/Hero1/HpBar").GetComponent<UIProgressBar>().value < 1);
+		Assert.Equal("精英来袭", Text("NoticePrefab/CreamMonster"));
+		Wait(3);
+		Assert.Null(Find("BattleGoldPrefab"));
+		int score = Find("ScoreLabel").GetComponent<ImageNum>().num;
+		Assert.InRange(score, 5, 9);
+		Wait(2.1f);
+		Assert.Equal(0.5f, Find("WaveBar").GetComponent<UIProgressBar>().value);
+		Assert.Equal(2, Enemies.Count);
+	}
+}
+
+public class HitTests : BattleTest
+{
+	[Fact]
+	public void ARocketSplashesTheNeighbourForHalfItsDamageOrAllOfItOnACrit()
+	{
+		PlayerPrefs.SetInt("Teach", 1);
+		Battle(1, 3);
+		Wait(8.5f);
+		Enemy left = Enemies[0], right = Enemies[1];
+		Press(left);
+		for (int i = 0; i < 150 && left.GetLife() == 60; i++) Wait(1f / 30);
+		Run("release BattleMainPrefab");
+		Assert.Equal(60, right.GetLife() + (60 - left.GetLife()) / 2);
+		Assert.True(60 - left.GetLife() == 50 || 60 - left.GetLife() == 100);
+	}
+}
+
+public class EndTests : BattleTest
+{
+	[Fact]
+	public void AWinShowsGradeHealthAndTheStageGoldTimesTheTechRatioAndIsSaved()
+	{
+		PlayerPrefs.SetInt("Prop15", 2);
+		PlayerObject.self.SetDefenderListById(1, 10);
+		PlayerObject.self.SetDefenderListById(4, 1);
+		PlayerObject.self.GetStrengthInfoById(1).level = 1;
+		Battle(2);
+		Wait(5);
+		Fight(20);
+		Wait(5);
+		Fight(20);
+		Wait(3.1f);
+		Assert.Null(Find("BattleMainPrefab"));
+		Assert.Equal("Text_zhandoushengli", Find("BattleOverPrefab/Result").GetComponent<UISprite>().spriteName);
+		Assert.Matches("^Text_[SABC]$", Find("BattleOverPrefab/Grade").GetComponent<UISprite>().spriteName);
+		Assert.Matches("^[0-9]+%$", Text("BattleOverPrefab/Hp"));
+		int gold = int.Parse(Text("BattleOverPrefab/Gold"));
+		Assert.True(gold % 2 == 0 && gold >= 300 && gold < 500);
+		Assert.Equal(gold, PlayerObject.self.Gold);
+		Assert.NotNull(Find("Particles_Victory/Normal"));
+		Assert.Null(Find("Particles_Victory/Elite"));
+		Assert.Null(Find("BattleOverPrefab/CloseButton"));
+		Restart();
+		Assert.Equal(3, PlayerObject.self.CurTollgateId);
+		Assert.Equal(2, PlayerObject.self.PassTollgateList.Single().configId);
+	}
+}
+
+public class SkillTests : BattleTest
+{
+	[Fact]
+	public void TheStrikeKillsOneEnemyAndTheBombingRunAllEachUsingACharge()
+	{
+		PlayerPrefs.SetInt("Prop15", 2);
+		PlayerObject.self.SetSkillListById(1, 2);
+		PlayerObject.self.SetSkillListById(2, 1);
+		Battle(2);
+		Assert.Equal("x1", Text("SkillOneButton/Count"));
+		Assert.Equal("x2", Text("SkillTwoButton/Count"));
+		Wait(9.5f);
+		Run("click SkillOneButton");
+		Assert.Equal(GameState.Pause, BattleMainPrefab.self.gameState);
+		Assert.Equal("", Text("SkillOneButton/Count"));
+		Wait(1.3f);
+		Assert.Single(Enemies);
+		Assert.Equal(GameState.Runing, BattleMainPrefab.self.gameState);
+		Assert.Null(Find("SkillTwoPrefab"));
+		Run("click SkillTwoButton");
+		Wait(0.7f);
+		Assert.Empty(Enemies);
+		Assert.Equal("x1", Text("SkillTwoButton/Count"));
+		Assert.Equal(new[] { 1, 0 }, PlayerObject.self.SkillList.Select(s => s.Num));
+		Wait(3);
+		Assert.Null(Find("SkillOnePrefab"));
+	}
+}
+
+public class ViewTests : GameTest
+{
+	[Fact]
+	public void AViewportCameraTakesItsRectAndSizeFromItsTwoCorners()
+	{
+		GameObject go = new GameObject("Viewport");
+		Camera cam = go.AddComponent<Camera>();
+		UIViewport viewport = go.AddComponent<UIViewport>();
+		viewport.topLeft = new GameObject("TopLeft").transform;
+		viewport.topLeft.position = new Vector3(-1 / 3f, 0.5f, 0);
+		viewport.bottomRight = new GameObject("BottomRight").transform;
+		viewport.bottomRight.position = new Vector3(1 / 3f, -0.5f, 0);
+		viewport.fullSize = 2;
+		Wait(0.1f);
+		Assert.Equal(new Rect(0.25f, 0.25f, 0.5f, 0.5f), cam.rect);
+		Assert.Equal(1f, cam.orthographicSize, 3);
+	}
+
+	[Fact]
+	public void AFactoryEnemyDriftsDownAndGoesWhenItLeavesTheView()
+	{
+		EnemyPrefab.Create(GameManager.Self.UiOterNode);
+		GameObject enemy = Find("UIOterNode/EnemyPrefab");
+		Wait(5);
+		Assert.Equal(-0.5f, enemy.transform.position.y, 1);
+		Wait(5.2f);
+		Assert.True(enemy == null);
+	}
+}
