@@ -43,6 +43,16 @@ public abstract class BattleTest : GameTest
 		}
 		if (held && BattleMainPrefab.self != null) Run("release BattleMainPrefab");
 	}
+
+	/// <summary>Waits for each of the next `count` waves and shoots it down.</summary>
+	protected void ClearWaves(int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			for (int f = 0; f < 300 && Enemies.Count == 0; f++) Wait(1f / 30);
+			Fight(30);
+		}
+	}
 }
 
 public class StageTests : BattleTest
@@ -184,5 +194,73 @@ public class ViewTests : GameTest
 		Assert.Equal(-0.5f, enemy.transform.position.y, 1);
 		Wait(5.2f);
 		Assert.True(enemy == null);
+	}
+}
+
+public class StageRuleTests : BattleTest
+{
+	[Fact]
+	public void StageOneTutorialFiresThenGivesFiveHundredGold()
+	{
+		Battle(1);
+		Wait(10.9f);
+		Assert.Null(Find("TeachPrefab"));
+		Wait(0.2f);
+		Assert.Equal("按住屏幕开火，左右拖动瞄准", Text("TeachPrefab/Teach1"));
+		Assert.Equal(GameState.Teach, BattleMainPrefab.self.gameState);
+		Vector3 s = OnScreen(Enemies[0]);
+		Run(string.Format(CultureInfo.InvariantCulture, "press TeachPrefab {0:0} {1:0}", s.x, s.y));
+		Wait(1.5f);
+		Assert.True(Enemies[0].GetLife() < 60);
+		Run("drag TeachPrefab 30 0");
+		Assert.Equal("TeachPrefab takes no input\n", Run("press TeachPrefab 320 700"));
+		Run("click Teach2/CloseButton");
+		Assert.Null(Find("TeachPrefab"));
+		Assert.Equal(500, PlayerObject.self.Gold);
+		Assert.Equal(GameState.Runing, BattleMainPrefab.self.gameState);
+		Assert.Equal(1, PlayerPrefs.GetInt("Teach"));
+	}
+
+	[Fact]
+	public void StageOneSwapsToDefenderFourAfterDialogsOneToThreeAndEndsWithFourAndFive()
+	{
+		PlayerPrefs.SetInt("Teach", 1);
+		PlayerObject.self.SetDefenderListById(1, 10);
+		PlayerObject.self.SetDefenderListById(4, 1);
+		Battle(1);
+		ClearWaves(3);
+		Wait(5);
+		Assert.Equal("指挥官：敌人的大部队来了！", Text("DialogPrefab/Left"));
+		Assert.Equal(GameState.Pause, BattleMainPrefab.self.gameState);
+		for (int i = 0; i < 3; i++) Run("click DialogPrefab");
+		Assert.NotNull(Find("Tf/Hero4"));
+		Assert.Equal(GameState.Runing, BattleMainPrefab.self.gameState);
+		ClearWaves(1);
+		Wait(3.1f);
+		Assert.Equal("指挥官：干得漂亮，防线守住了！", Text("DialogPrefab/Left"));
+		Run("click DialogPrefab");
+		Assert.Equal("士兵：下一场战斗也交给我们吧！", Text("DialogPrefab/Right"));
+		Run("click DialogPrefab");
+		Assert.NotNull(Find("BattleOverPrefab/NextButton"));
+	}
+
+	[Fact]
+	public void StageFourCallsAFreeBombingRunAfterDialogSixAtWaveFour()
+	{
+		PlayerObject.self.SetDefenderListById(1, 10);
+		PlayerObject.self.SetDefenderListById(4, 1);
+		Battle(4);
+		ClearWaves(3);
+		Wait(5);
+		Assert.Equal(3, Enemies.Count);
+		Wait(6);
+		Assert.Equal("指挥官：敌人太多了，呼叫空中支援！", Text("DialogPrefab/Left"));
+		Run("click DialogPrefab");
+		Assert.NotNull(Find("SkillOnePrefab"));
+		Wait(0.7f);
+		Assert.Empty(Enemies);
+		Assert.Equal(0, PlayerObject.self.GetSkillInfoById(1).Num);
+		Wait(3.1f);
+		Assert.NotNull(Find("BattleOverPrefab/NextButton"));
 	}
 }
