@@ -112,11 +112,13 @@ namespace UnityEngine
 			foreach (JsonProperty p in node.EnumerateObject())
 			{
 				if (p.Name == "type") continue;
+				// "type" names the component, so a member called type is written "type_".
+				string name = p.Name == "type_" ? "type" : p.Name;
 				Type t = target.GetType();
-				var field = t.GetField(p.Name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+				var field = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
 				if (field != null) { field.SetValue(target, Convert(p.Value, field.FieldType, root)); continue; }
-				var prop = t.GetProperty(p.Name);
-				if (prop == null) throw new InvalidDataException(t.Name + " has no member " + p.Name);
+				var prop = t.GetProperty(name);
+				if (prop == null) throw new InvalidDataException(t.Name + " has no member " + name);
 				prop.SetValue(target, Convert(p.Value, prop.PropertyType, root));
 			}
 		}
