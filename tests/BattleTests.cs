@@ -44,6 +44,20 @@ public abstract class BattleTest : GameTest
 		if (held && BattleMainPrefab.self != null) Run("release BattleMainPrefab");
 	}
 
+	/// <summary>Stage 2 on the hard level: shoots the first enemy down, then lets the other shoot the hero down.</summary>
+	protected PropPrefab ReachReviveOffer()
+	{
+		PlayerPrefs.SetInt("Prop15", 2);
+		Battle(2, 1, EnDifficultType.Type_Difficult);
+		Wait(8);
+		Enemy first = Enemies[0];
+		Press(first);
+		for (int f = 0; f < 300 && first != null; f++) Wait(1f / 30);
+		Run("release BattleMainPrefab");
+		for (int f = 0; f < 900 && PropPrefab.self == null; f++) Wait(1f / 30);
+		return PropPrefab.self;
+	}
+
 	/// <summary>Waits for each of the next `count` waves and shoots it down.</summary>
 	protected void ClearWaves(int count)
 	{
@@ -136,6 +150,51 @@ public class EndTests : BattleTest
 		Assert.Equal(3, PlayerObject.self.CurTollgateId);
 		Assert.Equal(2, PlayerObject.self.PassTollgateList.Single().configId);
 	}
+
+	[Fact]
+	public void AtNoLifeTheReviveOfferCountsDownToALossThatPaysThePickedUpGold()
+	{
+		ReachReviveOffer();
+		Assert.Equal("狂暴复活", Text("PropPrefab/Info"));
+		Assert.Equal("8", Text("PropPrefab/Time"));
+		Assert.Equal(GameState.Pause, BattleMainPrefab.self.gameState);
+		int picked = BattleMainPrefab.self.ScoreLabel.num;
+		Assert.InRange(picked, 2, 4);
+		Wait(8);
+		Assert.Equal("0", Text("PropPrefab/Time"));
+		Wait(1);
+		Assert.Null(Find("BattleMainPrefab"));
+		Assert.Equal("Text_zhandoushibai", Find("BattleOverPrefab/Result").GetComponent<UISprite>().spriteName);
+		Assert.Equal("Fail_C", Find("BattleOverPrefab/Grade").GetComponent<UISprite>().spriteName);
+		Assert.Equal(picked.ToString(), Text("BattleOverPrefab/Gold"));
+		Assert.Equal(picked, PlayerObject.self.Gold);
+		Assert.NotNull(Find("Particles_Fail/Difficult"));
+		Assert.Null(Find("BattleOverPrefab/NextButton"));
+	}
+
+	[Fact]
+	public void ABoughtReviveGivesAPoweredHeroThatCountsDownAndReverts()
+	{
+		ReachReviveOffer();
+		CmBillingAndroid.Instance.answerPaid = true;
+		Run("click PropPrefab/GetButton");
+		Assert.NotNull(Find("Tf/Hero4"));
+		Assert.NotNull(Find("particle_boazou"));
+		Assert.Equal(GameState.Runing, BattleMainPrefab.self.gameState);
+		Assert.Equal(0.9f, Find("GiftBagNode/PowerBar").GetComponent<UIProgressBar>().value, 3);
+		Wait(5);
+		Assert.Equal(0.4f, Find("GiftBagNode/PowerBar").GetComponent<UIProgressBar>().value, 3);
+		Wait(4.5f);
+		Assert.NotNull(Find("Tf/Hero4"));
+		Wait(1);
+		Assert.NotNull(Find("Tf/Hero1"));
+		Assert.Null(Find("GiftBagNode"));
+		Assert.Equal("获得骷髅战士", Text("PropPrefab/Info"));
+		Assert.Equal(GameState.Pause, BattleMainPrefab.self.gameState);
+		CmBillingAndroid.Instance.answerPaid = false;
+		Run("click PropPrefab/BackButton");
+		Assert.Equal(GameState.Runing, BattleMainPrefab.self.gameState);
+	}
 }
 
 public class SkillTests : BattleTest
@@ -164,6 +223,29 @@ public class SkillTests : BattleTest
 		Assert.Equal(new[] { 1, 0 }, PlayerObject.self.SkillList.Select(s => s.Num));
 		Wait(3);
 		Assert.Null(Find("SkillOnePrefab"));
+	}
+
+	[Fact]
+	public void WithNoChargesLeftTheRestockOffersComeUpAndABoughtOneFliesAtOnce()
+	{
+		PlayerPrefs.SetInt("Prop15", 2);
+		Battle(2);
+		Wait(9.5f);
+		Run("click SkillOneButton");
+		Assert.Equal("精准打击补给", Text("PropPrefab/Info"));
+		Assert.Equal(GameState.Pause, BattleMainPrefab.self.gameState);
+		Run("click PropPrefab/BackButton");
+		Assert.Equal(GameState.Runing, BattleMainPrefab.self.gameState);
+		Wait(0.2f);
+		Run("click SkillTwoButton");
+		Assert.Equal("空中轰炸补给", Text("PropPrefab/Info"));
+		CmBillingAndroid.Instance.answerPaid = true;
+		Run("click PropPrefab/GetButton");
+		Assert.NotNull(Find("SkillOnePrefab"));
+		Wait(0.7f);
+		Assert.Empty(Enemies);
+		Assert.Equal("x2", Text("SkillTwoButton/Count"));
+		Assert.Equal("", Text("SkillOneButton/Count"));
 	}
 }
 
@@ -200,6 +282,45 @@ public class ViewTests : GameTest
 public class StageRuleTests : BattleTest
 {
 	[Fact]
+	public void PauseBringsItsOfferWhichContinueTakesAwayAndCloseAsksToQuit()
+	{
+		PlayerPrefs.SetInt("Prop15", 2);
+		Battle(2);
+		Wait(8);
+		Run("click PauseButton");
+		Assert.Equal(GameState.Pause, BattleMainPrefab.self.gameState);
+		Assert.Equal("暂停特惠", Text("PropPrefab/Info"));
+		Vector3 before = Enemies[1].transform.position;
+		Wait(1);
+		Assert.Equal(before, Enemies[1].transform.position);
+		Run("click ContinueButton");
+		Assert.Null(Find("PauseTf"));
+		Assert.Null(Find("PropPrefab"));
+		Assert.Equal(GameState.Runing, BattleMainPrefab.self.gameState);
+		Run("click PauseButton");
+		Run("click PauseTf/CloseButton");
+		Assert.Equal("确定退出游戏吗？", Text("QuitPrefab/Text"));
+		Run("click QuitPrefab/ContinueButton");
+		Assert.Null(Find("QuitPrefab"));
+		Assert.Equal(GameState.Runing, BattleMainPrefab.self.gameState);
+	}
+
+	[Fact]
+	public void StageTwoHandsOutTheNoviceGiftBeforeItsFirstWave()
+	{
+		Battle(2);
+		Wait(5.1f);
+		Assert.Equal(GameState.Pause, BattleMainPrefab.self.gameState);
+		Assert.Equal(2, Enemies.Count);
+		Run("click Prop15Prefab/GetButton");
+		Assert.Equal(1000, PlayerObject.self.Gold);
+		Assert.Equal(1, PlayerPrefs.GetInt("Prop15"));
+		Assert.Equal("获得骷髅战士", Text("PropPrefab/Info"));
+		Run("click PropPrefab/BackButton");
+		Assert.Equal(GameState.Runing, BattleMainPrefab.self.gameState);
+	}
+
+	[Fact]
 	public void StageOneTutorialFiresThenGivesFiveHundredGold()
 	{
 		Battle(1);
@@ -226,7 +347,6 @@ public class StageRuleTests : BattleTest
 	{
 		PlayerPrefs.SetInt("Teach", 1);
 		PlayerObject.self.SetDefenderListById(1, 10);
-		PlayerObject.self.SetDefenderListById(4, 1);
 		Battle(1);
 		ClearWaves(3);
 		Wait(5);
@@ -241,6 +361,9 @@ public class StageRuleTests : BattleTest
 		Run("click DialogPrefab");
 		Assert.Equal("士兵：下一场战斗也交给我们吧！", Text("DialogPrefab/Right"));
 		Run("click DialogPrefab");
+		Assert.Equal("获得骷髅战士", Text("PropPrefab/Info"));
+		Assert.Equal("8", Text("PropPrefab/Time"));
+		Wait(9);
 		Assert.NotNull(Find("BattleOverPrefab/NextButton"));
 	}
 
