@@ -107,6 +107,28 @@ public class StageTests : BattleTest
 public class HitTests : BattleTest
 {
 	[Fact]
+	public void TheBossIsAnnouncedAndFiresBurstsFromOneGunAtATime()
+	{
+		PlayerObject.self.SetSkillListById(1, 2);
+		Battle(3);
+		Run("click DialogPrefab");
+		Run("click DialogPrefab");
+		Wait(10);
+		Run("click SkillTwoButton");
+		Wait(10.7f);
+		Run("click SkillTwoButton");
+		Wait(0.7f);
+		Assert.Equal("最后一波", Text("NoticePrefab/EndMonster"));
+		Assert.Equal("BOSS来袭", Text("NoticePrefab/BossMonster"));
+		Wait(10.5f);
+		Enemy boss = Enemies.Single(e => e.CurMonster.boss == 1);
+		Assert.Equal(EnStatusType.Attack, boss.status);
+		Weapon gun = boss.gun.Single(g => g.gameObject.activeSelf);
+		Assert.Equal("Particles_Laser", gun.transform.GetChild(0).name);
+		Assert.True(Find("BulletTf").transform.childCount >= 5);
+	}
+
+	[Fact]
 	public void ARocketSplashesTheNeighbourForHalfItsDamageOrAllOfItOnACrit()
 	{
 		PlayerPrefs.SetInt("Teach", 1);
