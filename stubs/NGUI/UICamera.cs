@@ -12,16 +12,19 @@ public class UICamera : MonoBehaviour
 
 	void Awake() { currentCamera = camera; }
 
-	/// <summary>The newest active object whose path ends with `path`.</summary>
+	/// <summary>The newest active object whose path ends with `path`; `path#N`: the Nth of them, in the order Describe lists them.</summary>
 	public static GameObject Find(string path)
 	{
-		GameObject found = null;
+		int n, at = path.LastIndexOf('#');
+		if (at <= 0 || !int.TryParse(path.Substring(at + 1), out n)) n = 0;
+		else path = path.Substring(0, at);
+		List<GameObject> found = new List<GameObject>();
 		foreach (GameObject go in Everything())
 		{
 			string full = PathOf(go);
-			if (full == path || full.EndsWith("/" + path)) found = go;
+			if (full == path || full.EndsWith("/" + path)) found.Add(go);
 		}
-		return found;
+		return n == 0 ? found.LastOrDefault() : found.ElementAtOrDefault(n - 1);
 	}
 
 	/// <summary>A disabled button or box takes no input.</summary>
