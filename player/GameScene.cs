@@ -23,7 +23,8 @@ public static class GameScene
 
 		GameObject managerGO = new GameObject("GameManager");
 		managerGO.SetActive(false);
-		AudioSource music = managerGO.AddComponent<AudioSource>();
+		// The music has a source of its own: AudioManager plays its sounds through one on this object.
+		AudioSource music = Child(managerGO, "Music").AddComponent<AudioSource>();
 		music.clip = Resources.Load("sound/bgm", typeof(AudioClip)) as AudioClip;
 		music.loop = true;
 		GameManager manager = managerGO.AddComponent<GameManager>();

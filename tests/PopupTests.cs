@@ -20,6 +20,8 @@ public class PopupTests : GameTest
 		Assert.Null(Find("PropNode/PropPrefab"));
 		Wait(2f);
 		Assert.Null(Find("LoadingPrefab"));
+		Run("click EnterButton");
+		Assert.True(manager.gameSource.isPlaying);
 	}
 
 	[Fact]
