@@ -21,7 +21,7 @@ public class PopupTests : GameTest
 		Wait(2f);
 		Assert.Null(Find("LoadingPrefab"));
 		Run("click EnterButton");
-		Assert.True(manager.gameSource.isPlaying);
+		Assert.Equal("bgm", manager.gameSource.clip.name);
 	}
 
 	[Fact]
