@@ -149,10 +149,9 @@ public class EndTests : BattleTest
 	public void AWinShowsGradeHealthAndTheStageGoldTimesTheTechRatioAndIsSaved()
 	{
 		PlayerPrefs.SetInt("Prop15", 2);
-		PlayerObject.self.SetDefenderListById(1, 10);
 		PlayerObject.self.SetDefenderListById(4, 1);
 		PlayerObject.self.GetStrengthInfoById(1).level = 1;
-		Battle(2);
+		Battle(2, 4);
 		Wait(5);
 		Fight(20);
 		Wait(5);
@@ -160,7 +159,8 @@ public class EndTests : BattleTest
 		Wait(3.1f);
 		Assert.Null(Find("BattleMainPrefab"));
 		Assert.Equal("Text_zhandoushengli", Find("BattleOverPrefab/Result").GetComponent<UISprite>().spriteName);
-		Assert.Matches("^Text_[SABC]$", Find("BattleOverPrefab/Grade").GetComponent<UISprite>().spriteName);
+		string grade = Find("BattleOverPrefab/Grade").GetComponent<UISprite>().spriteName;
+		Assert.Matches("^Text_[SABC]$", grade);
 		Assert.Matches("^[0-9]+%$", Text("BattleOverPrefab/Hp"));
 		int gold = int.Parse(Text("BattleOverPrefab/Gold"));
 		Assert.True(gold % 2 == 0 && gold >= 300 && gold < 500);
@@ -168,9 +168,15 @@ public class EndTests : BattleTest
 		Assert.NotNull(Find("Particles_Victory/Normal"));
 		Assert.Null(Find("Particles_Victory/Elite"));
 		Assert.Null(Find("BattleOverPrefab/CloseButton"));
+		Run("click NextButton");
+		Assert.Null(Find("BattleOverPrefab"));
+		Assert.Equal(3, Find("TollgateDetailPrafab/StageNum").GetComponent<ImageNum>().num);
+		Assert.Equal("点击升级英雄", Text("UpgradeTeachPrefab/Teach1"));
 		Restart();
-		Assert.Equal(3, PlayerObject.self.CurTollgateId);
-		Assert.Equal(2, PlayerObject.self.PassTollgateList.Single().configId);
+		Run("click EnterButton");
+		Assert.NotNull(Find("Stage2/Pass"));
+		Assert.Equal(grade, Find("Stage2/Grade").GetComponent<UISprite>().spriteName);
+		Assert.NotNull(Find("Stage3/Now"));
 	}
 
 	[Fact]
@@ -192,6 +198,9 @@ public class EndTests : BattleTest
 		Assert.Equal(picked, PlayerObject.self.Gold);
 		Assert.NotNull(Find("Particles_Fail/Difficult"));
 		Assert.Null(Find("BattleOverPrefab/NextButton"));
+		Run("click CloseButton");
+		Assert.Equal(2, Find("TollgateDetailPrafab/StageNum").GetComponent<ImageNum>().num);
+		Assert.Equal("获得骷髅战士", Text("PropPrefab/Info"));
 	}
 
 	[Fact]
