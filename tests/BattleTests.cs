@@ -418,3 +418,43 @@ public class StageRuleTests : BattleTest
 		Assert.NotNull(Find("BattleOverPrefab/NextButton"));
 	}
 }
+
+public class MendedRuleTests : BattleTest
+{
+	[Fact]
+	public void OuterColumnsOnBothSidesStepInwardFromTheSameDistance()
+	{
+		EnemyControl ec = Battle(4).EnemyControlTf.GetComponent<EnemyControl>();
+		MonsterItem monster = ClientConfigs.Self.CfgMonster.FindItem<MonsterItem>(1);
+		Enemy left = Enemy.Create(monster, ec.transform, Vector3.zero, 1, 1);
+		Enemy right = Enemy.Create(monster, ec.transform, new Vector3(7 * ec.xSpace, 0, 0), 1, 8);
+		for (int f = 0; f < 150 && left.transform.localPosition.x == 0; f++) Wait(1f / 30);
+		Assert.NotEqual(0, left.transform.localPosition.x);
+		Assert.Equal(-left.transform.localPosition.x, right.transform.localPosition.x - 7 * ec.xSpace);
+	}
+
+	[Fact]
+	public void HeroFivesSideGunSwingsBackFromTheAngleItStoppedAt()
+	{
+		Hero hero = Battle(4, 5).hero;
+		Run("press BattleMainPrefab 320 700");
+		Wait(1.5f);
+		Transform gun = hero.gun[1].transform;
+		float stopped = gun.localRotation.eulerAngles.z;
+		Assert.InRange(stopped, 340, 359);
+		Run("release BattleMainPrefab");
+		Assert.Equal(stopped, gun.GetComponent<TweenRotation>().from.z, 1);
+	}
+
+	[Fact]
+	public void ContinuingStageOneBeforeItsTutorialShowsTheTutorialFourSecondsLater()
+	{
+		Battle(1);
+		Run("click PauseButton");
+		Run("click ContinueButton");
+		Wait(3.8f);
+		Assert.Null(Find("TeachPrefab"));
+		Wait(0.3f);
+		Assert.NotNull(Find("TeachPrefab"));
+	}
+}
