@@ -80,7 +80,6 @@ namespace UnityEngine
 		float time;
 
 		public bool isPlaying { get { return playing != null; } }
-		public bool IsPlaying(string name) { return playing != null && playing.name == name; }
 
 		public bool Play() { return Play(clip); }
 		public bool Play(string name) { return Play(clips.FirstOrDefault(c => c.name == name)); }
