@@ -215,7 +215,7 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.ToList())
 			{
 				if (c.done || c.owner.destroyed) continue;
-				if (frame < c.resumeFrame || Time.time + 1e-5f < c.resumeAt || (c.waitFor != null && !c.waitFor.done)) continue;
+				if (frame < c.resumeFrame || Time.time + 1e-5f < c.resumeAt) continue;
 				c.Step();
 			}
 			coroutines.RemoveAll(c => c.done || c.owner.destroyed);

@@ -166,7 +166,6 @@ namespace UnityEngine
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal float resumeAt;
 		internal int resumeFrame;
-		internal Coroutine waitFor;
 		internal bool done;
 
 		/// <summary>Runs until the next yield; a nested enumerator runs inside it.</summary>
@@ -186,7 +185,6 @@ namespace UnityEngine
 				WaitForSeconds w = y as WaitForSeconds;
 				resumeAt = w != null ? Time.time + w.seconds : 0;
 				resumeFrame = EngineHost.frame + 1;
-				waitFor = y as Coroutine;
 				return;
 			}
 			done = true;
