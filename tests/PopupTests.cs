@@ -63,6 +63,14 @@ public class PopupTests : GameTest
 		Assert.Null(Find("PropPrefab"));
 	}
 
+	[Fact]
+	public void GoldCounterBuyButtonOpensTheGoldProp()
+	{
+		Run("click StrenthButton");
+		Run("click StrengthPrefab/Gold/Buy");
+		Assert.Equal(ClientConfigs.Self.CfgProp.FindItem<PropItem>(1).name, Label("PropPrefab/Info"));
+	}
+
 	void BuyPaid(int prop)
 	{
 		CmBillingAndroid.Instance.answerPaid = true;
