@@ -12,7 +12,11 @@ public static class Program
 		while (!EngineHost.quitRequested && (line = Console.ReadLine()) != null)
 		{
 			Console.WriteLine("> " + line);
-			Console.Write(GameScene.Run(line));
+			try { Console.Write(GameScene.Run(line)); }
+			catch (Exception ex) when (ex is FormatException || ex is ArgumentException || ex is IndexOutOfRangeException)
+			{
+				Console.WriteLine(GameScene.Run("help"));
+			}
 		}
 	}
 }
