@@ -35,33 +35,25 @@ public class UICamera : MonoBehaviour
 		return go.activeInHierarchy && (button == null || button.isEnabled) && (box == null || box.enabled);
 	}
 
-	public static bool Click(GameObject go)
-	{
-		if (!TakesInput(go)) return false;
-		go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
-		return true;
-	}
+	public static bool Click(GameObject go) { return Deliver(go, "OnClick", null); }
+	public static bool Release(GameObject go) { return Deliver(go, "OnPress", false); }
 
 	public static bool Press(GameObject go, Vector3 screenPosition)
 	{
-		if (!TakesInput(go)) return false;
-		Input.mousePosition = screenPosition;
-		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		return true;
-	}
-
-	public static bool Release(GameObject go)
-	{
-		if (!TakesInput(go)) return false;
-		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		return true;
+		if (TakesInput(go)) Input.mousePosition = screenPosition;
+		return Deliver(go, "OnPress", true);
 	}
 
 	public static bool Drag(GameObject go, Vector2 delta)
 	{
+		if (TakesInput(go)) Input.mousePosition = Input.mousePosition + (Vector3)delta;
+		return Deliver(go, "OnDrag", delta);
+	}
+
+	static bool Deliver(GameObject go, string message, object value)
+	{
 		if (!TakesInput(go)) return false;
-		Input.mousePosition = Input.mousePosition + (Vector3)delta;
-		go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
 		return true;
 	}
 
