@@ -28,6 +28,7 @@ public static class GameScene
 		music.clip = Resources.Load("sound/bgm", typeof(AudioClip)) as AudioClip;
 		music.loop = true;
 		GameManager manager = managerGO.AddComponent<GameManager>();
+		music.volume = manager.volume / 100.0f;
 		manager.uiRootNodeGO = Child(root, "UIRootNode");
 		manager.uiOterNode = Child(root, "UIOterNode").transform;
 		manager.propNode = Child(root, "PropNode").transform;
@@ -93,7 +94,7 @@ public static class GameScene
 				Application.Quit();
 				return "";
 			default:
-				return "commands: wait SECONDS, click PATH, press PATH X Y, release PATH, drag PATH DX DY, key NAME, pause, resume, show, quit";
+				return "commands: wait SECONDS, click PATH, press PATH X Y, release PATH, drag PATH DX DY, key NAME, pause, resume, show, quit\n";
 		}
 		EngineHost.Frame(FrameTime);
 		return said;

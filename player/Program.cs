@@ -15,7 +15,7 @@ public static class Program
 			try { Console.Write(GameScene.Run(line)); }
 			catch (Exception ex) when (ex is FormatException || ex is ArgumentException || ex is IndexOutOfRangeException)
 			{
-				Console.WriteLine(GameScene.Run("help"));
+				Console.Write(GameScene.Run("help"));
 			}
 		}
 	}
