@@ -14,6 +14,7 @@ public class PopupTests : GameTest
 			Assert.NotNull(Find("LoginPrefab/" + button));
 		Assert.NotNull(Find("PropNode/LoadingPrefab"));
 		Assert.True(manager.gameSource.isPlaying);
+		Assert.Equal(manager.volume / 100.0f, manager.gameSource.volume);
 		Assert.Contains("DCAgent.onResume", log.ToString());
 		Wait(1.5f);
 		Assert.InRange(Find("LoadingPrefab/Bar").GetComponent<UIProgressBar>().value, 0.4f, 0.6f);
