@@ -19,9 +19,9 @@ public class UICamera : MonoBehaviour
 		if (at <= 0 || !int.TryParse(path.Substring(at + 1), out n)) n = 0;
 		else path = path.Substring(0, at);
 		List<GameObject> found = new List<GameObject>();
-		foreach (GameObject go in Everything())
+		foreach (GameObject go in EngineHost.AllActive())
 		{
-			string full = PathOf(go);
+			string full = EngineHost.PathOf(go);
 			if (full == path || full.EndsWith("/" + path)) found.Add(go);
 		}
 		return n == 0 ? found.LastOrDefault() : found.ElementAtOrDefault(n - 1);
@@ -61,7 +61,7 @@ public class UICamera : MonoBehaviour
 	public static string Describe()
 	{
 		StringBuilder sb = new StringBuilder();
-		foreach (GameObject go in Everything())
+		foreach (GameObject go in EngineHost.AllActive())
 		{
 			if (go.transform.parent != null && go.transform.parent.GetComponent<ImageNum>() != null) continue;
 			List<string> parts = new List<string>();
@@ -87,12 +87,8 @@ public class UICamera : MonoBehaviour
 				Vector3 s = currentCamera.WorldToScreenPoint(go.transform.position);
 				parts.Add(string.Format("{0} at screen ({1:0}, {2:0})", go.tag, s.x, s.y));
 			}
-			if (parts.Count > 0) sb.AppendLine(PathOf(go) + "  " + string.Join(" ", parts));
+			if (parts.Count > 0) sb.AppendLine(EngineHost.PathOf(go) + "  " + string.Join(" ", parts));
 		}
 		return sb.ToString();
 	}
-
-	static IEnumerable<GameObject> Everything() { return EngineHost.AllActive(); }
-
-	static string PathOf(GameObject go) { return EngineHost.PathOf(go); }
 }

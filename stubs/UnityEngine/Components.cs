@@ -128,7 +128,7 @@ namespace UnityEngine
 	{
 		public Vector2 size = new Vector2(1, 1);
 
-		internal bool WorldBox(out Vector2 min, out Vector2 max)
+		internal void WorldBox(out Vector2 min, out Vector2 max)
 		{
 			min = new Vector2(float.MaxValue, float.MaxValue);
 			max = new Vector2(float.MinValue, float.MinValue);
@@ -139,7 +139,6 @@ namespace UnityEngine
 					min = new Vector2(System.Math.Min(min.x, p.x), System.Math.Min(min.y, p.y));
 					max = new Vector2(System.Math.Max(max.x, p.x), System.Math.Max(max.y, p.y));
 				}
-			return true;
 		}
 	}
 

@@ -113,7 +113,7 @@ namespace UnityEngine
 		static void RunStarts()
 		{
 			foreach (MonoBehaviour mb in Live<MonoBehaviour>().Where(b => !b.started))
-				if (Runs(mb) && !mb.started) { mb.started = true; Call(mb, "Start", null, false); }
+				if (Runs(mb)) { mb.started = true; Call(mb, "Start", null, false); }
 		}
 
 		static void Each(string method)
