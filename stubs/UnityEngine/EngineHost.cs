@@ -62,11 +62,14 @@ namespace UnityEngine
 			Input.held.Clear();
 		}
 
-		/// <summary>Destroys every object and forgets all timers: a fresh scene for the next run.</summary>
+		/// <summary>Destroys every object, forgets all timers and sets the game clock back to zero: a fresh scene for the next run.</summary>
 		public static void Reset()
 		{
 			destroyQueue.AddRange(roots);
 			FlushDestroys();
+			frame = 0;
+			now = fixedNow = 0;
+			Time.time = 0;
 			invokes.Clear();
 			coroutines.Clear();
 			touching.Clear();
