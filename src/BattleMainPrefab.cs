@@ -427,6 +427,7 @@ public class BattleMainPrefab : MonoBehaviour {
     public void ChangeHero(int heroID, int power = -1)
     {
         CancelInvoke("OpenFire");
+        CancelInvoke("SubPower");
         CurPower = power;
         Power = power;
         Destroy(hero.gameObject);

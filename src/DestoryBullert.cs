@@ -192,10 +192,10 @@ public class DestoryBullert : MonoBehaviour {
                     Enemy enemy = other.gameObject.GetComponent<Enemy>();
                     if (enemy != null)
                     {
-                        // r ranges from 0 to 99 and the check is inclusive, so a total of 10 crits
-                        // 11 times in 100; a crit doubles the damage.
+                        // r ranges from 0 to 99, so a total of 10 crits 10 times in 100; a crit
+                        // doubles the damage.
                         int r = Random.Range(0, 100);
-                        bool isCriti = r <= critical + PlayerObject.self.AddCriticalRatio;
+                        bool isCriti = r < critical + PlayerObject.self.AddCriticalRatio;
                         enemy.BeHit(isCriti ? attack*2 : attack, transform.position);
                         if (isCriti)
                         {
@@ -236,9 +236,11 @@ public class DestoryBullert : MonoBehaviour {
                             if (bomb_rang >= dis)
                             {
                                 enemylist[i].BeHit(Iscritica ? attack : attack/2, transform.position);
-                                // The crit marker is shown over the enemy that was hit directly,
-                                // once for each enemy the splash reaches.
-                                CritPrefab.Show(enemy.transform, transform.position);
+                                // On a crit the marker is shown over each enemy the splash reaches.
+                                if (Iscritica)
+                                {
+                                    CritPrefab.Show(enemylist[i].transform, transform.position);
+                                }
                             }
                         }
                     }

@@ -148,6 +148,7 @@ public class Enemy : MonoBehaviour
         {
             // Repeats start after 1 second with an interval of WeaponAtk_Speed / atk_speed
             // seconds.
+            CancelInvoke("OneAnimFire");
             InvokeRepeating("OneAnimFire", 1, Defination.WeaponAtk_Speed * 1f / atk_speed);
         }
         if (anim.Length == 2)
@@ -239,6 +240,10 @@ public class Enemy : MonoBehaviour
 
     void BossFire()
     {
+        if (status == EnStatusType.Wait)
+        {
+            return;
+        }
         if (count < 5)
         {
             gun[WeaponPos].gameObject.SetActive(true);

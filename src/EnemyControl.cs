@@ -37,9 +37,10 @@ public class EnemyControl : MonoBehaviour {
 		//游戏战败，关卡生成停止
 		if(BattleMainPrefab.self.gameState ==  GameState.Fail)
 		{
-			// Stops a pending next-wave spawn once the battle is lost, so no new wave appears
-			// behind the fail screen.
+			// Stops a pending next-wave spawn and level 4's pending dialog once the battle is lost,
+			// so neither appears behind the fail screen.
 			CancelInvoke("InitEnemy");		
+			CancelInvoke("DialogShow");
 			return;
 		}
 	}

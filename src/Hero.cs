@@ -81,7 +81,7 @@ public class Hero : MonoBehaviour {
 			life = hero.life;
 			life_add = hero.life_add;
 			//生命值
-			CurLife = life * (1+ PlayerObject.self.AddHpRatio / 100) + (curLevel - iNitlevel) * life_add;
+			CurLife = life * (100 + PlayerObject.self.AddHpRatio) / 100 + (curLevel - iNitlevel) * life_add;
 			
 			//攻击速度
 			atk_speed = hero.atk_speed + (curLevel - iNitlevel)*hero.atk_speed_add;
@@ -116,7 +116,7 @@ public class Hero : MonoBehaviour {
 		}
 		
 		
-		HpBar.value = CurLife * 1.0f / (CurDefender.life * (1 + PlayerObject.self.AddHpRatio / 100) + (CurLevel - iNitlevel) * life_add);
+		HpBar.value = CurLife * 1.0f / (CurDefender.life * (100 + PlayerObject.self.AddHpRatio) / 100 + (PlayerPrefs.GetInt(DefenderName, iNitlevel) - iNitlevel) * life_add);
 
 		Isfrist = false;
 	}
@@ -291,12 +291,12 @@ public class Hero : MonoBehaviour {
 		
 		AudioManager.PlaySound("hurt");
 		
-		HpBar.value = CurLife * 1.0f / (CurDefender.life * (1 + PlayerObject.self.AddHpRatio / 100) + (CurLevel - iNitlevel) * life_add);
 		// Damage is taken only while life is above 0. The first hit at 0 or below triggers the
 		// revive offer, except on level 1.
 		if(CurLife > 0)
 		{
 			CurLife -= hurt;
+			HpBar.value = CurLife * 1.0f / (CurDefender.life * (100 + PlayerObject.self.AddHpRatio) / 100 + (PlayerPrefs.GetInt(DefenderName, iNitlevel) - iNitlevel) * life_add);
 		}
 		else
 		{
@@ -314,14 +314,14 @@ public class Hero : MonoBehaviour {
 	
 	public float Hpercent()
 	{
-		return CurLife * 1.0f / (CurDefender.life * (1 + PlayerObject.self.AddHpRatio / 100) + (CurLevel - iNitlevel) * life_add);
+		return CurLife * 1.0f / (CurDefender.life * (100 + PlayerObject.self.AddHpRatio) / 100 + (PlayerPrefs.GetInt(DefenderName, iNitlevel) - iNitlevel) * life_add);
 	}
 	
 	public void RestHp()
 	{
 		int curLevel = PlayerPrefs.GetInt(CurDefender.name, iNitlevel);		
 		//生命值
-		CurLife = life * (1 + PlayerObject.self.AddHpRatio / 100) + (curLevel - iNitlevel) * life_add;
+		CurLife = life * (100 + PlayerObject.self.AddHpRatio) / 100 + (curLevel - iNitlevel) * life_add;
 	}
 
 	public static Hero Create(int HeroID,Transform Tf, int level = 0,int time = 0,bool IsShowHP= true)

@@ -62,12 +62,17 @@ public class TeachPrefab : MonoBehaviour {
             // The first shot fires immediately and the repeats start after one interval.
             InvokeRepeating("OpenFire", Tempinter, Tempinter);
         }
+        else
+        {
+            CancelInvoke("OpenFire");
+            TempHero.SetDown(false);
+        }
     }
 
     void OpenFire()
     {
-        // After ten shots it switches to TeachNode2 and disables the collider, yet this call still
-        // fires once more before returning.
+        // After ten shots it switches to TeachNode2 and disables the collider, with no further
+        // shot.
         if (count >= 10)
         {
             CancelInvoke("OpenFire");
@@ -75,6 +80,7 @@ public class TeachPrefab : MonoBehaviour {
             TeachNode1.SetActive(false);
             gameObject.GetComponent<BoxCollider>().enabled = false;
             TeachNode2.SetActive(true);
+            return;
         }
         TempHero.Fire();
         count += 1;

@@ -141,6 +141,35 @@ public class HitTests : BattleTest
 		Assert.Equal(60, right.GetLife() + (60 - left.GetLife()) / 2);
 		Assert.True(60 - left.GetLife() == 50 || 60 - left.GetLife() == 100);
 	}
+
+	[Fact]
+	public void AHitTakesItsShareOfTheLifeWithTheTechBonusAndShowsAtOnce()
+	{
+		PlayerPrefs.SetInt("Prop15", 2);
+		PlayerObject.self.ChangeHpRatio(20);
+		Hero hero = Battle(2).hero;
+		hero.BeHit(12, hero.transform.position, 11);
+		Assert.Equal(0.9f, hero.HpBar.value, 3);
+	}
+
+	[Fact]
+	public void AOneClipEnemyFiresNoFasterAfterThePauseButton()
+	{
+		PlayerPrefs.SetInt("Teach", 1);
+		Hero hero = Battle(1).hero;
+		Wait(12);
+		float before = hero.Hpercent();
+		Wait(4);
+		float lost = before - hero.Hpercent();
+		for (int i = 0; i < 3; i++)
+		{
+			Run("click PauseButton");
+			Run("click ContinueButton");
+		}
+		before = hero.Hpercent();
+		Wait(4);
+		Assert.InRange(before - hero.Hpercent(), lost - 0.15f, lost + 0.15f);
+	}
 }
 
 public class EndTests : BattleTest
@@ -215,7 +244,10 @@ public class EndTests : BattleTest
 		Assert.Equal(0.9f, Find("GiftBagNode/PowerBar").GetComponent<UIProgressBar>().value, 3);
 		Wait(5);
 		Assert.Equal(0.4f, Find("GiftBagNode/PowerBar").GetComponent<UIProgressBar>().value, 3);
-		Wait(4.5f);
+		manager.dfdsfdf(14);
+		Wait(1);
+		Assert.Equal(0.8f, Find("GiftBagNode/PowerBar").GetComponent<UIProgressBar>().value, 3);
+		Wait(8.5f);
 		Assert.NotNull(Find("Tf/Hero4"));
 		Wait(1);
 		Assert.NotNull(Find("Tf/Hero1"));
@@ -416,6 +448,19 @@ public class StageRuleTests : BattleTest
 		Assert.Equal(0, PlayerObject.self.GetSkillInfoById(1).Num);
 		Wait(3.1f);
 		Assert.NotNull(Find("BattleOverPrefab/NextButton"));
+	}
+
+	[Fact]
+	public void AStageFourBattleLostBeforeDialogSixStaysLost()
+	{
+		PlayerObject.self.SetDefenderListById(1, 10);
+		Battle(4);
+		ClearWaves(3);
+		Wait(5);
+		BattleMainPrefab.self.StopLoadEnemy();
+		Wait(7);
+		Assert.Null(Find("DialogPrefab"));
+		Assert.Equal(GameState.Fail, BattleMainPrefab.self.gameState);
 	}
 }
 
