@@ -63,7 +63,7 @@ public class LuckyPrefab : MonoBehaviour
 			int temp = i % LotteryItemPrefabList.Count;
 			LotteryItemPrefabList [temp].SelectThis ();
 			ChangeScale ();
-			curTime = animTotalTime / (randCount + index) * Mathf.Abs (i - (randCount + index) / 2);
+			curTime = animTotalTime * 4 / ((randCount + index) * (randCount + index)) * Mathf.Abs (i - (randCount + index) / 2);
 			yield return new WaitForSeconds (curTime);
 		}
 		randResultPrefab.toggle.value = true;
@@ -87,7 +87,10 @@ public class LuckyPrefab : MonoBehaviour
 				PlayerObject.self.AddLucyTimes(randResultPrefab.num);
 				break;
 			case EnMainType.Type_Gun:
-				PlayerObject.self.SetDefenderListById(randResultPrefab.id,1);
+				if (PlayerObject.self.GetDefenderInfoById(randResultPrefab.id) == null)
+				{
+					PlayerObject.self.SetDefenderListById(randResultPrefab.id,1);
+				}
 				AudioManager.PlaySound("luckyDefender",false);
 				LuckyDefenderPrefab.Create();
 				break;
@@ -112,7 +115,7 @@ public class LuckyPrefab : MonoBehaviour
 
 	private void GetRandResult()
 	{
-		randResult = Random.Range(1,mainRoundNum);
+		randResult = Random.Range(1,mainRoundNum + 1);
 		int tempNum = 0;
 		foreach (LotteryItemPrefab item in LotteryItemPrefabList) 
 		{

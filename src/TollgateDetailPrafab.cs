@@ -175,10 +175,9 @@ public class TollgateDetailPrafab : MonoBehaviour
             equipBt.gameObject.SetActive(dItem.id != 5);
             lotteryBt.gameObject.SetActive(dItem.id == 5);
             BulletItem bItem = ClientConfigs.Self.CfgBullet.FindItem<BulletItem>(dItem.bullet[0]);
-            // Unowned heroes are previewed at their config level, and the displayed level is fixed
-            // at 1.
-            atkProgressBar.value = (dItem.level * bItem.attack_add + bItem.attack) * 1f / fullAtk;
-            speedProgressBar.value = (dItem.level * dItem.atk_speed_add + dItem.atk_speed) * 1f / fullSpeed;
+            // Unowned heroes are previewed with the owned formula at level 1, the level displayed.
+            atkProgressBar.value = ((1 - dItem.level) * bItem.attack_add + bItem.attack) * 1f / fullAtk;
+            speedProgressBar.value = ((1 - dItem.level) * dItem.atk_speed_add + dItem.atk_speed) * 1f / fullSpeed;
 
             curLevel = 1;
             levelLabel.text = string.Format("1");
@@ -209,6 +208,7 @@ public class TollgateDetailPrafab : MonoBehaviour
         if (tempHero != null)
         {
             tempHero.StopFire();
+            CancelInvoke("OpenFire");
             Destroy(tempHero.gameObject);
         }
 
@@ -262,7 +262,7 @@ public class TollgateDetailPrafab : MonoBehaviour
     private void Show()
     {
         gameObject.SetActive(true);
-        Init();
+        InitCurSelectDefender(curSelectDefender);
     }
 
     /// <summary>

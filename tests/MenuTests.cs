@@ -70,8 +70,8 @@ public class MenuTests : GameTest
 		OpenDetail(1);
 		Transform preview = Find("TollgateDetailPrafab/Defender").transform;
 		var stats = new[] {
-			new object[] { 2, "双枪手", 0.30f, 0.72f }, new object[] { 3, "火箭兵", 0.55f, 0.62f },
-			new object[] { 4, "骷髅战士", 0.40f, 0.93f }, new object[] { 5, "激光战神", 0.45f, 1f },
+			new object[] { 2, "双枪手", 0.25f, 0.70f }, new object[] { 3, "火箭兵", 0.50f, 0.60f },
+			new object[] { 4, "骷髅战士", 0.35f, 0.90f }, new object[] { 5, "激光战神", 0.40f, 1f },
 			new object[] { 1, "机枪兵", 0.30f, 0.80f } };
 		foreach (object[] hero in stats)
 		{
@@ -275,6 +275,12 @@ public class MenuTests : GameTest
 		Assert.Equal("恭喜获得激光战神", Label("LuckyDefenderPrefab/Info"));
 		Run("click LuckyDefenderPrefab/CloseBt");
 		Assert.Null(Find("LuckyDefenderPrefab"));
+		PlayerObject.self.SetDefenderListById(5, 3);
+		PlayerObject.self.AddLucyTimes(1);
+		Draw(13);
+		Wait(9f);
+		Assert.Equal(3, PlayerObject.self.GetDefenderInfoById(5).Level);
+		Run("click LuckyDefenderPrefab/CloseBt");
 		Assert.NotNull(Find("CostTips"));
 		Assert.Equal("Text_sanshilianchou2", Find("DrawBt/Sprite").GetComponent<UISprite>().spriteName);
 
