@@ -200,6 +200,8 @@ public class GameManager:MonoBehaviour
 			volume--;
 			yield return new WaitForSeconds(0.05f);
 		}
+		AudioManager.PlaySound(source.gameObject,clipName,1f,true);
+		StartCoroutine (UpSoundVolume(source));
 	}
 	
 	private  IEnumerator UpSoundVolume(AudioSource source)
@@ -266,6 +268,7 @@ public class GameManager:MonoBehaviour
 		//判断获取类型
 		foreach (PropContent content in item.content)
 		{
+			tempStr = string.Empty;
 			switch ((EnMainType)content.type)
 			{
 				case EnMainType.Type_Gold:

@@ -31,11 +31,15 @@ public class QuitPrefab : MonoBehaviour {
     //安卓退出界面 退出
     public void OnClickQuitButton()
     {
-        // Exit goes through the billing SDK callback only when payment is enabled; otherwise this
-        // button does nothing.
+        // Exit goes through the billing SDK callback when payment is enabled; otherwise the game
+        // quits at once.
         if (GameManager.Self.IsOpenPay)
         {
             CmBillingAndroid.Instance.ExitWithCallback("GameManager", "QuitGame");
+        }
+        else
+        {
+            GameManager.Self.QuitGame("1");
         }
     }
 

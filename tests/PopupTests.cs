@@ -127,6 +127,11 @@ public class PopupTests : GameTest
 		Run("click QuitButton");
 		Assert.Contains("DCAgent.onKillProcessOrExit", log.ToString());
 		Assert.True(EngineHost.quitRequested);
+
+		EngineHost.quitRequested = false;
+		manager.IsOpenPay = false;
+		Run("click QuitButton");
+		Assert.True(EngineHost.quitRequested);
 	}
 
 	[Fact]
@@ -162,15 +167,19 @@ public class PopupTests : GameTest
 	}
 
 	[Fact]
-	public void PauseAndResumeReachAnalyticsAndChangeBgmFadesTheMusic()
+	public void PauseAndResumeReachAnalyticsAndChangeBgmFadesOverToTheNewClip()
 	{
 		Run("pause");
 		Assert.Contains("DCAgent.onPause", log.ToString());
 		Run("resume");
 		Assert.Equal(2, log.ToString().Split("DCAgent.onResume").Length - 1);
-		manager.ChangeBGM("bgm");
+		manager.ChangeBGM("victory");
 		Wait(1f);
 		Assert.InRange(manager.gameSource.volume, 0.05f, 0.2f);
+		Wait(5f);
+		Assert.Equal("victory", manager.gameSource.clip.name);
+		Assert.True(manager.gameSource.isPlaying);
+		Assert.Equal(0.3f, manager.gameSource.volume, 3);
 	}
 
 	[Fact]
