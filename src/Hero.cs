@@ -116,7 +116,7 @@ public class Hero : MonoBehaviour {
 		}
 		
 		
-		HpBar.value = CurLife * 1.0f / (CurDefender.life * (100 + PlayerObject.self.AddHpRatio) / 100 + (PlayerPrefs.GetInt(DefenderName, iNitlevel) - iNitlevel) * life_add);
+		HpBar.value = Hpercent();
 
 		Isfrist = false;
 	}
@@ -296,7 +296,7 @@ public class Hero : MonoBehaviour {
 		if(CurLife > 0)
 		{
 			CurLife -= hurt;
-			HpBar.value = CurLife * 1.0f / (CurDefender.life * (100 + PlayerObject.self.AddHpRatio) / 100 + (PlayerPrefs.GetInt(DefenderName, iNitlevel) - iNitlevel) * life_add);
+			HpBar.value = Hpercent();
 		}
 		else
 		{
