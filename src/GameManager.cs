@@ -233,11 +233,11 @@ public class GameManager:MonoBehaviour
 		{
 			if(PropPrefab.self!=null)
 			{
-				PropPrefab.self.ddfasdfadsf();
+				PropPrefab.self.OnBuySuccess();
 			}
 			else
 			{
-				dfdsfdf(propID);
+				AddProp(propID);
 			}
 			PropItem item=ClientConfigs.Self.CfgProp.FindItem<PropItem>(propID);
 			string currentTime=System.DateTime.Now.ToString();
@@ -259,7 +259,7 @@ public class GameManager:MonoBehaviour
 		}
 	}
 	//购买道具用的
-	public void dfdsfdf(int TpropID)
+	public void AddProp(int TpropID)
 	{
 		//获取道具信息
 		PropItem item=ClientConfigs.Self.CfgProp.FindItem<PropItem>(TpropID);

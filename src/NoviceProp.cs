@@ -36,7 +36,7 @@ public class NoviceProp : MonoBehaviour
 	public void OnClickGetButton()
 	{
 		AudioManager.PlaySound ("getProp",false);
-		GameManager.Self.dfdsfdf(cfgItem.id);
+		GameManager.Self.AddProp(cfgItem.id);
 		if (tempAction!=null) {
 			tempAction();
 		}

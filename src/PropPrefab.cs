@@ -154,14 +154,14 @@ public class PropPrefab : MonoBehaviour
 		}
 		else
 		{
-			ddfasdfadsf();
+			OnBuySuccess();
 		}
 	}
-	public void ddfasdfadsf()
+	public void OnBuySuccess()
 	{
 		if(GameManager.Self!=null)
 		{
-			GameManager.Self.dfdsfdf(cfgItem.id);
+			GameManager.Self.AddProp(cfgItem.id);
 		}
 		if(tempAction!=null)
 		{

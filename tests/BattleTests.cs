@@ -244,7 +244,7 @@ public class EndTests : BattleTest
 		Assert.Equal(0.9f, Find("GiftBagNode/PowerBar").GetComponent<UIProgressBar>().value, 3);
 		Wait(5);
 		Assert.Equal(0.4f, Find("GiftBagNode/PowerBar").GetComponent<UIProgressBar>().value, 3);
-		manager.dfdsfdf(14);
+		manager.AddProp(14);
 		Wait(1);
 		Assert.Equal(0.8f, Find("GiftBagNode/PowerBar").GetComponent<UIProgressBar>().value, 3);
 		Wait(8.5f);
