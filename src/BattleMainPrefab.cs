@@ -74,7 +74,7 @@ public class BattleMainPrefab : MonoBehaviour {
     //enemy_generator      
     EnemyControl ec;
     //enemy      
-    Enemy skillTmepEnemy;
+    Enemy skillTargetEnemy;
 
 
     //技能1 数量
@@ -546,21 +546,21 @@ public class BattleMainPrefab : MonoBehaviour {
                     int i = 1;
                     while (ec.EnemyList.Count > 0)
                     {
-                        skillTmepEnemy = ec.EnemyList[UnityEngine.Random.Range(0, ec.EnemyList.Count)];
-                        if (skillTmepEnemy.isVisible)
+                        skillTargetEnemy = ec.EnemyList[UnityEngine.Random.Range(0, ec.EnemyList.Count)];
+                        if (skillTargetEnemy.isVisible)
                         {
                             break;
                         }
                         if (i == ec.EnemyList.Count)
                         {
-                            skillTmepEnemy = null;
+                            skillTargetEnemy = null;
                             break;
                         }
                         ++i;
                     }
-                    if (skillTmepEnemy != null && skillTmepEnemy.gameObject!=null)
+                    if (skillTargetEnemy != null && skillTargetEnemy.gameObject!=null)
                     {
-                        SkillTwoPrefab.Create(skillTmepEnemy.transform.position);
+                        SkillTwoPrefab.Create(skillTargetEnemy.transform.position);
                     }
                     else
                     {
@@ -582,9 +582,9 @@ public class BattleMainPrefab : MonoBehaviour {
 	/// </summary>
     public void SkillOne()
     {
-        if (skillTmepEnemy != null)
+        if (skillTargetEnemy != null)
         {
-            skillTmepEnemy.BeHit(TempSkill.value, Vector3.zero);
+            skillTargetEnemy.BeHit(TempSkill.value, Vector3.zero);
         }
         self.gameState = GameState.Runing;
     }
@@ -704,9 +704,9 @@ public class BattleMainPrefab : MonoBehaviour {
 
         if (prefab != null)
         {
-            BattleMainPrefab battlemianPrefab = prefab.GetComponent<BattleMainPrefab>();
-            battlemianPrefab.Init(curItem, HeroId,Gamedifficulty);
-            return battlemianPrefab;
+            BattleMainPrefab battleMainPrefab = prefab.GetComponent<BattleMainPrefab>();
+            battleMainPrefab.Init(curItem, HeroId,Gamedifficulty);
+            return battleMainPrefab;
         }
         return null;
     }

@@ -28,9 +28,9 @@ public class BattleOverPrefab : MonoBehaviour {
 	void Update () {
 	
 	}
-    void Init(string evaluate,EnDifficultType diffType, TollgateItem curTollaget, float hp,int Sumscore,int type,int heroId)
+    void Init(string evaluate,EnDifficultType diffType, TollgateItem curTollgate, float hp,int Sumscore,int type,int heroId)
     {
-        CurItem = curTollaget;
+        CurItem = curTollgate;
         enDiffType = diffType;
         GameObject difficulty = null;
         if (type == 1)
@@ -43,7 +43,7 @@ public class BattleOverPrefab : MonoBehaviour {
             HpLabel.text = string.Format("{0}%", (int)(hp * 100));
 			// The int overload of Random.Range excludes its upper bound, so gold[1] itself is
 			// never rolled.
-			int TempGold=Random.Range(curTollaget.gold[0],curTollaget.gold[1]);
+			int TempGold=Random.Range(curTollgate.gold[0],curTollgate.gold[1]);
             // AddGoldRatio / 100 is integer division when AddGoldRatio is an integer. For example,
             // 50 gives 0, so the bonus only applies in whole hundreds.
             GoldLabel.text = string.Format("{0}", (TempGold * (1+PlayerObject.self.AddGoldRatio/100)));
@@ -123,14 +123,14 @@ public class BattleOverPrefab : MonoBehaviour {
     }
 
     //创建prefab
-    public static void Show(string evaluate, EnDifficultType diffType, TollgateItem curTollaget, float hp, int Sumscore,int type, int heroId)
+    public static void Show(string evaluate, EnDifficultType diffType, TollgateItem curTollgate, float hp, int Sumscore,int type, int heroId)
     {
         GameObject prefab = GameManager.LoadPrefabRes(PREFAB_NAME, GameManager.Self.uiOterNode, Vector3.zero);
 
         if (prefab != null)
         {
-            BattleOverPrefab battlemianPrefab = prefab.GetComponent<BattleOverPrefab>();
-            battlemianPrefab.Init(evaluate,diffType,curTollaget, hp, Sumscore,type, heroId);
+            BattleOverPrefab battleOverPrefab = prefab.GetComponent<BattleOverPrefab>();
+            battleOverPrefab.Init(evaluate,diffType,curTollgate, hp, Sumscore,type, heroId);
         }
     }
 }

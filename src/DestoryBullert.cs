@@ -77,14 +77,14 @@ public class DestoryBullert : MonoBehaviour {
         }
         else
         {
-            int monstarpriseValue = 1;
+            int heroInitLevel = 1;
             if (BattleMainPrefab.self != null)
             {
-                monstarpriseValue = BattleMainPrefab.self.hero.iNitlevel;
+                heroInitLevel = BattleMainPrefab.self.hero.initLevel;
             }
             // Hero bullets add AddAtkRatio percent, and the level bonus counts only the levels
             // above the hero's starting level, so it can be negative.
-            attack = (int)(curBullet.attack * (1 + PlayerObject.self.AddAtkRatio / 100.0f)) + (level - monstarpriseValue) * bulletData.attack_add;
+            attack = (int)(curBullet.attack * (1 + PlayerObject.self.AddAtkRatio / 100.0f)) + (level - heroInitLevel) * bulletData.attack_add;
         }
         direction = type;
         transform.position = tf.position;
@@ -105,15 +105,15 @@ public class DestoryBullert : MonoBehaviour {
                 // picks its effect by weapon type.
                 if (BattleMainPrefab.self.Herotype == 1 || BattleMainPrefab.self.Herotype == 4)
                 {
-                    string TempPos = string.Format("{0}Hero{1}Attack/", EFFECT_PATH, BattleMainPrefab.self.Herotype);
+                    string effectPath = string.Format("{0}Hero{1}Attack/", EFFECT_PATH, BattleMainPrefab.self.Herotype);
                     if (BattleMainPrefab.self.Herotype == 1)
                     {
-                        TempPos += Attack1effect[Random.Range(0, Attack1effect.Length)];
+                        effectPath += Attack1effect[Random.Range(0, Attack1effect.Length)];
                     }if (BattleMainPrefab.self.Herotype == 4)
                     {
-                        TempPos += Attack4effect[Random.Range(0, Attack4effect.Length)];
+                        effectPath += Attack4effect[Random.Range(0, Attack4effect.Length)];
                     }
-                    GameManager.LoadPrefabRes(TempPos, transform, Vector3.zero);
+                    GameManager.LoadPrefabRes(effectPath, transform, Vector3.zero);
                 }
                 if (BattleMainPrefab.self.Herotype == 2)
                 {
@@ -132,16 +132,16 @@ public class DestoryBullert : MonoBehaviour {
             {
                 if (TollgateDetailPrafab.self.HeroID == 1 || TollgateDetailPrafab.self.HeroID == 4)
                 {
-                    string TempPos = string.Format("{0}Hero{1}Attack/", EFFECT_PATH, TollgateDetailPrafab.self.HeroID);
+                    string effectPath = string.Format("{0}Hero{1}Attack/", EFFECT_PATH, TollgateDetailPrafab.self.HeroID);
                     if (TollgateDetailPrafab.self.HeroID == 1)
                     {
-                        TempPos += Attack1effect[Random.Range(0, Attack1effect.Length)];
+                        effectPath += Attack1effect[Random.Range(0, Attack1effect.Length)];
                     }
                     if (TollgateDetailPrafab.self.HeroID == 4)
                     {
-                        TempPos += Attack4effect[Random.Range(0, Attack4effect.Length)];
+                        effectPath += Attack4effect[Random.Range(0, Attack4effect.Length)];
                     }
-                    GameManager.LoadPrefabRes(TempPos, transform, Vector3.zero);
+                    GameManager.LoadPrefabRes(effectPath, transform, Vector3.zero);
                 }
                 if (TollgateDetailPrafab.self.HeroID == 2)
                 {
@@ -195,14 +195,14 @@ public class DestoryBullert : MonoBehaviour {
                         // r ranges from 0 to 99, so a total of 10 crits 10 times in 100; a crit
                         // doubles the damage.
                         int r = Random.Range(0, 100);
-                        bool isCriti = r < critical + PlayerObject.self.AddCriticalRatio;
-                        enemy.BeHit(isCriti ? attack*2 : attack, transform.position);
-                        if (isCriti)
+                        bool isCritical = r < critical + PlayerObject.self.AddCriticalRatio;
+                        enemy.BeHit(isCritical ? attack*2 : attack, transform.position);
+                        if (isCritical)
                         {
                             CritPrefab.Show(enemy.transform, transform.position);
                         }
                         // A bullet without splash (bomb 0) is not destroyed when it hits an enemy.
-                        if (CalculationBombRange(enemy,isCriti))
+                        if (CalculationBombRange(enemy,isCritical))
                         {
                             Destroy(fatherGO);
                         }
@@ -216,7 +216,7 @@ public class DestoryBullert : MonoBehaviour {
     /// 计算炸弹范围
     /// </summary>
     /// <returns></returns>
-    private bool CalculationBombRange(Enemy enemy, bool Iscritica)
+    private bool CalculationBombRange(Enemy enemy, bool isCritical)
     {
         // bomb 1 splashes every other enemy within bomb_rang, doing full damage on a crit and half
         // otherwise; bomb 2 and other values destroy the bullet with no splash.
@@ -235,9 +235,9 @@ public class DestoryBullert : MonoBehaviour {
                             float dis = Defination.WorldToLocalDistance(transform, enemylist[i].transform);
                             if (bomb_rang >= dis)
                             {
-                                enemylist[i].BeHit(Iscritica ? attack : attack/2, transform.position);
+                                enemylist[i].BeHit(isCritical ? attack : attack/2, transform.position);
                                 // On a crit the marker is shown over each enemy the splash reaches.
-                                if (Iscritica)
+                                if (isCritical)
                                 {
                                     CritPrefab.Show(enemylist[i].transform, transform.position);
                                 }

@@ -216,23 +216,23 @@ public class EnemyControl : MonoBehaviour {
 	{
 		CancelInvoke("InitEnemy");	
 		
-		TollgateItem curID = BattleMainPrefab.self.GetTollgateID();
+		TollgateItem curTollgate = BattleMainPrefab.self.GetTollgateID();
 		// Level id 0 is skipped: no dialogs and no saved result.
-		if(curID!=null&& curID.id!=0)
+		if(curTollgate!=null&& curTollgate.id!=0)
 		{
-			if(curID.dialog2.Count > 0)
+			if(curTollgate.dialog2.Count > 0)
 			{
-				DialogPrefab.Show(curID.dialog2, BattleMainPrefab.self.transform,delegate(){
-					DialogOver(curID);
+				DialogPrefab.Show(curTollgate.dialog2, BattleMainPrefab.self.transform,delegate(){
+					DialogOver(curTollgate);
 				});				
 			}
 			else
 			{
-				DialogOver(curID);
+				DialogOver(curTollgate);
 			}
 
 			//更新本地数据
-			int temp = PlayerPrefs.GetInt(string.Format("star{0}",curID.id),-1);
+			int temp = PlayerPrefs.GetInt(string.Format("star{0}",curTollgate.id),-1);
 			// Saves only when the current difficulty is at least the stored star value. -1 means
 			// the level was never cleared, so the first clear always saves.
 			if((int)BattleMainPrefab.self.Gamedifficulty >= temp) 
@@ -240,7 +240,7 @@ public class EnemyControl : MonoBehaviour {
 				PassTollgate passTollgate  = null;
 				foreach(PassTollgate item in PlayerObject.self.PassTollgateList)
 				{
-					if(item.configId == curID.id)
+					if(item.configId == curTollgate.id)
 					{
 						passTollgate = item;
 						break;
@@ -254,7 +254,7 @@ public class EnemyControl : MonoBehaviour {
 				else
 				{
 					passTollgate = new PassTollgate();
-					passTollgate.configId = curID.id;
+					passTollgate.configId = curTollgate.id;
 					passTollgate.evaluate = BattleMainPrefab.self.Getevaluate();
 					passTollgate.star = (int)BattleMainPrefab.self.Gamedifficulty;
 					PlayerObject.self.PassTollgateList.Add(passTollgate);
@@ -293,10 +293,10 @@ public class EnemyControl : MonoBehaviour {
 		yield return null;
 	}
 	
-	private void DialogOver(TollgateItem curID)
+	private void DialogOver(TollgateItem curTollgate)
 	{
 		//第一关特殊处理
-		if(curID.id == 1)
+		if(curTollgate.id == 1)
 		{
 			BattleMainPrefab.self.gameState = GameState.Pause;
 			List<int> dialog2 = new List<int>();
@@ -320,7 +320,7 @@ public class EnemyControl : MonoBehaviour {
 		{
 			int propsguide15 = PlayerPrefs.GetInt ("Prop15", -1);
 			// The second half of the level 2 guide, shown only after the first half has stored 1.
-			if (curID.id == 2 && propsguide15 == 1) {
+			if (curTollgate.id == 2 && propsguide15 == 1) {
 				NoviceProp.Create(15,delegate{
 					PlayerPrefs.SetInt("Prop15",2);
 					if (PlayerObject.self.GetDefenderInfoById(4) == null) {

@@ -254,7 +254,7 @@ public class GameManager:MonoBehaviour
 		}
 		else if (resultList[1] == "1")
 		{
-			PlayerObject.self.AddLucyTimes(30);
+			PlayerObject.self.AddLuckyTimes(30);
 			GetRewardTipsPrefab.Show("抽奖次数+[FFFF00]30[-]");
 		}
 	}
@@ -306,7 +306,7 @@ public class GameManager:MonoBehaviour
 				case EnMainType.Type_GoldRatio:
 					break;
 				case EnMainType.Type_LucyTimes:
-					PlayerObject.self.AddLucyTimes(content.num);
+					PlayerObject.self.AddLuckyTimes(content.num);
 					tempStr = string.Format("抽奖次数+[FFFF00]{0}[-]",content.num);
 					break;
 				case EnMainType.Type_Gun:

@@ -22,7 +22,7 @@ public class Hero : MonoBehaviour {
 	private List<int> bullet = new List<int>();
 	
 	// 初始等级
-	public int iNitlevel;
+	public int initLevel;
 	//当前等级
 	public int CurLevel;
 	
@@ -45,7 +45,7 @@ public class Hero : MonoBehaviour {
 	
 	private bool IsDown;
 	//第一次开火
-	private bool Isfrist;
+	private bool IsFirst;
 
 	private bool IsRun = false;
 
@@ -73,18 +73,18 @@ public class Hero : MonoBehaviour {
 		{	CurDefender = hero;
 			IsRun = false;
 			//当前等级
-			iNitlevel = hero.level;
+			initLevel = hero.level;
 			// The saved level is keyed by the defender's name and falls back to the config start
 			// level. A nonzero level argument overrides the level used by the weapons only.
-			int curLevel = PlayerPrefs.GetInt(hero.name, iNitlevel);
+			int curLevel = PlayerPrefs.GetInt(hero.name, initLevel);
 			CurLevel = level !=0 ? level : curLevel;
 			life = hero.life;
 			life_add = hero.life_add;
 			//生命值
-			CurLife = life * (100 + PlayerObject.self.AddHpRatio) / 100 + (curLevel - iNitlevel) * life_add;
+			CurLife = life * (100 + PlayerObject.self.AddHpRatio) / 100 + (curLevel - initLevel) * life_add;
 			
 			//攻击速度
-			atk_speed = hero.atk_speed + (curLevel - iNitlevel)*hero.atk_speed_add;
+			atk_speed = hero.atk_speed + (curLevel - initLevel)*hero.atk_speed_add;
 	
 			DefenderName = hero.name;	
 	
@@ -118,7 +118,7 @@ public class Hero : MonoBehaviour {
 		
 		HpBar.value = Hpercent();
 
-		Isfrist = false;
+		IsFirst = false;
 	}
 	
 	private void InVincible()
@@ -188,7 +188,7 @@ public class Hero : MonoBehaviour {
 				Tanimation.Play();
 			}
 			
-			Isfrist = false;
+			IsFirst = false;
 		}
 	}
 
@@ -229,10 +229,10 @@ public class Hero : MonoBehaviour {
 		}
 		if(anim.Length == 4)
 		{
-			if(!Isfrist)
+			if(!IsFirst)
 			{
 				ActiveAnimation.Play(Tanimation, anim[0].name, AnimationOrTween.Direction.Forward);
-				Isfrist = true;
+				IsFirst = true;
 			}
 			else
 			{	
@@ -314,14 +314,14 @@ public class Hero : MonoBehaviour {
 	
 	public float Hpercent()
 	{
-		return CurLife * 1.0f / (CurDefender.life * (100 + PlayerObject.self.AddHpRatio) / 100 + (PlayerPrefs.GetInt(DefenderName, iNitlevel) - iNitlevel) * life_add);
+		return CurLife * 1.0f / (CurDefender.life * (100 + PlayerObject.self.AddHpRatio) / 100 + (PlayerPrefs.GetInt(DefenderName, initLevel) - initLevel) * life_add);
 	}
 	
 	public void RestHp()
 	{
-		int curLevel = PlayerPrefs.GetInt(CurDefender.name, iNitlevel);		
+		int curLevel = PlayerPrefs.GetInt(CurDefender.name, initLevel);		
 		//生命值
-		CurLife = life * (100 + PlayerObject.self.AddHpRatio) / 100 + (curLevel - iNitlevel) * life_add;
+		CurLife = life * (100 + PlayerObject.self.AddHpRatio) / 100 + (curLevel - initLevel) * life_add;
 	}
 
 	public static Hero Create(int HeroID,Transform Tf, int level = 0,int time = 0,bool IsShowHP= true)

@@ -28,8 +28,8 @@ public class ImageNum : MonoBehaviour {
         char[] nums = num.ToString().ToCharArray();
         for (int i = 0; i < nums.Length; i++)
         {
-            string stprite = "Num2_" + nums[i].ToString();
-            UISprite sp = NGUITools.AddSprite(gameObject, atlas, stprite);
+            string spriteName = "Num2_" + nums[i].ToString();
+            UISprite sp = NGUITools.AddSprite(gameObject, atlas, spriteName);
             sp.MakePixelPerfect();
             sp.depth = depth;
         }
@@ -51,8 +51,8 @@ public class ImageNum : MonoBehaviour {
         for (int i = 0; i < nums.Length; i++)
         {
             // Same layout, but sprites are named by the bare digit, e.g. "3".
-            string stprite = nums[i].ToString();
-            UISprite sp = NGUITools.AddSprite(gameObject, atlas, stprite);
+            string spriteName = nums[i].ToString();
+            UISprite sp = NGUITools.AddSprite(gameObject, atlas, spriteName);
             sp.MakePixelPerfect();
             sp.depth = depth;
         }

@@ -84,7 +84,7 @@ public class LuckyPrefab : MonoBehaviour
 				BaseEffect.CreateEffect("Particles/UI_Effect/Glod_Effect/Particle_GoldEffect",transform,Vector3.zero);
 				break;
 			case EnMainType.Type_LucyTimes:
-				PlayerObject.self.AddLucyTimes(randResultPrefab.num);
+				PlayerObject.self.AddLuckyTimes(randResultPrefab.num);
 				break;
 			case EnMainType.Type_Gun:
 				if (PlayerObject.self.GetDefenderInfoById(randResultPrefab.id) == null)
@@ -150,7 +150,7 @@ public class LuckyPrefab : MonoBehaviour
 		if (PlayerObject.self.LuckyTimes > 0) 
 		{
 			AudioManager.PlaySound("choujiang",true);
-			PlayerObject.self.AddLucyTimes (-1);
+			PlayerObject.self.AddLuckyTimes (-1);
 			if (randResultPrefab != null) {
 				GetLotteryReward (randResultPrefab);
 			}

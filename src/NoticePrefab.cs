@@ -55,8 +55,8 @@ public class NoticePrefab : MonoBehaviour {
 
         if (prefab != null)
         {
-            NoticePrefab noticenPrefab = prefab.GetComponent<NoticePrefab>();
-            noticenPrefab.Init(type);
+            NoticePrefab noticePrefab = prefab.GetComponent<NoticePrefab>();
+            noticePrefab.Init(type);
         }
     }
 }

@@ -345,7 +345,7 @@ public class PlayerObject : MonoBehaviour {
    /// 增加抽奖次数
    /// </summary>
    /// <param name="num"></param>
-   public void AddLucyTimes(int num)
+   public void AddLuckyTimes(int num)
    {
        LuckyTimes += num;
        if(LuckyPrefab.self!=null)

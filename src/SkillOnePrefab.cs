@@ -23,9 +23,9 @@ public class SkillOnePrefab : MonoBehaviour {
         GameObject prefab = GameManager.LoadPrefabRes(PREFAB_NAME, GameManager.Self.UiOterNode, Vector3.zero);
         if (prefab != null)
         {
-            SkillOnePrefab cardPre = prefab.GetComponent<SkillOnePrefab>();
-            cardPre.flag = flag;
-            return cardPre;
+            SkillOnePrefab skill = prefab.GetComponent<SkillOnePrefab>();
+            skill.flag = flag;
+            return skill;
         }
         return null;
     }

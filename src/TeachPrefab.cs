@@ -54,13 +54,13 @@ public class TeachPrefab : MonoBehaviour {
     {
         // The fire interval is inversely proportional to attack speed, e.g. a WeaponAtk_Speed of
         // 100 and atk_speed 50 gives one shot every 2 seconds.
-        float Tempinter = Defination.WeaponAtk_Speed * 1.0f / TempHero.atk_speed;
+        float interval = Defination.WeaponAtk_Speed * 1.0f / TempHero.atk_speed;
         if (flag)
         {
             TempHero.SetDown(true);
             OpenFire();
             // The first shot fires immediately and the repeats start after one interval.
-            InvokeRepeating("OpenFire", Tempinter, Tempinter);
+            InvokeRepeating("OpenFire", interval, interval);
         }
         else
         {

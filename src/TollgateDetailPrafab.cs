@@ -310,17 +310,17 @@ public class TollgateDetailPrafab : MonoBehaviour
 
     //自动装备
     public void AutoCreateProp() {
-        DefenderInfo defineInfo = PlayerObject.self.GetDefenderInfoById(4);
-        if (defineInfo == null)
+        DefenderInfo defenderInfo = PlayerObject.self.GetDefenderInfoById(4);
+        if (defenderInfo == null)
         {
             PropPrefab.Create(12); //突破装备
         }
         else
         {
-            if (defineInfo.Level < PlayerObject.self.defenderTechnologyLevelLimit)   // 升级到最高级需要提升
+            if (defenderInfo.Level < PlayerObject.self.defenderTechnologyLevelLimit)   // 升级到最高级需要提升
             {
                 // Strengthen props are numbered as ConfigId + 6.
-                PropPrefab.Create(defineInfo.ConfigId + 6); //强化装备
+                PropPrefab.Create(defenderInfo.ConfigId + 6); //强化装备
             }
             else
             {

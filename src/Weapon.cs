@@ -72,9 +72,9 @@ public class Weapon : MonoBehaviour {
 			// Picks a start angle so the tween back to 0 turns the short way. For example, a
 			// stored z of 350 maps to 350 again.
 			from.z = from.z>0?from.z:360 + from.z;
-			TweenRotation speedEffect4  = UITweener.Begin<TweenRotation>(this.gameObject,0.2f);
-			speedEffect4.from = from;
-			speedEffect4.to = Vector3.zero;
+			TweenRotation swingBack  = UITweener.Begin<TweenRotation>(this.gameObject,0.2f);
+			swingBack.from = from;
+			swingBack.to = Vector3.zero;
 			break;
 		default:
 			break;

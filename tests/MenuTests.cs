@@ -249,7 +249,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void DrawSpendsALuckyTimeSpinsAndGrantsTheSlotItStopsOnThenGoesToBilling()
 	{
-		PlayerObject.self.AddLucyTimes(2);
+		PlayerObject.self.AddLuckyTimes(2);
 		Run("click LuckyButton");
 		Assert.Equal(2, Find("LuckyPrefab/Times").GetComponent<ImageNum>().num);
 		Assert.Null(Find("CostTips"));
@@ -276,7 +276,7 @@ public class MenuTests : GameTest
 		Run("click LuckyDefenderPrefab/CloseBt");
 		Assert.Null(Find("LuckyDefenderPrefab"));
 		PlayerObject.self.SetDefenderListById(5, 3);
-		PlayerObject.self.AddLucyTimes(1);
+		PlayerObject.self.AddLuckyTimes(1);
 		Draw(13);
 		Wait(9f);
 		Assert.Equal(3, PlayerObject.self.GetDefenderInfoById(5).Level);

@@ -186,7 +186,7 @@ public class PopupTests : GameTest
 	public void GoldLuckyTimesAndBuyCountSurviveARestart()
 	{
 		PlayerObject.self.AddGold(500);
-		PlayerObject.self.AddLucyTimes(3);
+		PlayerObject.self.AddLuckyTimes(3);
 		PlayerObject.self.AddBuyCount(2);
 		Restart();
 		Assert.Equal(new[] { 500, 3, 2 }, new[] { PlayerObject.self.Gold, PlayerObject.self.LuckyTimes, PlayerObject.self.BuyCount });
