@@ -476,7 +476,7 @@ public class BattleMainPrefab : MonoBehaviour {
                     {
                         CancelInvoke("OpenFire");
                         Destroy(hero.gameObject);
-                        CurHeroId = CurHeroId = 4;
+                        CurHeroId = 4;
                         Herotype = CurHeroId;
                         hero = Hero.Create(CurHeroId, Tf, 0, 0, true);
                         hero.SetDown(false);

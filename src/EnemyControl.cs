@@ -107,7 +107,7 @@ public class EnemyControl : MonoBehaviour {
 				
 		// Assumes CurWaveNumber is inside floorId. Config may return null, and then nothing spawns
 		// for this wave.
-		FloorItem floor=((PublicConfigs)ClientConfigs.Self).CfgFloor.FindItem<FloorItem>(floorId[CurWaveNumber]);
+		FloorItem floor=ClientConfigs.Self.CfgFloor.FindItem<FloorItem>(floorId[CurWaveNumber]);
 		
 		// Shows the waves still left, from 1 down to 0. With 5 waves: wave 0 gives 4/4 = 1, wave 4
 		// gives 0. A single-wave level divides by zero.
@@ -180,7 +180,7 @@ public class EnemyControl : MonoBehaviour {
 				{
 					CurWaveNumber++;
 					
-					FloorItem floor=((PublicConfigs)ClientConfigs.Self).CfgFloor.FindItem<FloorItem>(floorId[CurWaveNumber]);
+					FloorItem floor=ClientConfigs.Self.CfgFloor.FindItem<FloorItem>(floorId[CurWaveNumber]);
 	
 					if(floor!=null)
 					{
@@ -274,7 +274,7 @@ public class EnemyControl : MonoBehaviour {
 		foreach(FloorContent item in floorItem.floorContent)
 		{	
 			//加载敌人
-			MonsterItem monsterItem = ((PublicConfigs)ClientConfigs.Self).CfgMonster.FindItem<MonsterItem>(item.monster_id);
+			MonsterItem monsterItem = ClientConfigs.Self.CfgMonster.FindItem<MonsterItem>(item.monster_id);
 			if(monsterItem != null )
 			{
 				// Each monster of the wave gets its own coroutine. Enemies are placed on a grid,

@@ -360,7 +360,7 @@ public class GameManager:MonoBehaviour
 					{
 						StrengthPrefab.self.Reset();
 					}
-					tempStr = string.Format("所有科技已升至满级");
+					tempStr = "所有科技已升至满级";
 					break;
 				default:
 					break;

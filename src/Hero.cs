@@ -68,7 +68,7 @@ public class Hero : MonoBehaviour {
 		}
 		
 		//初始化英雄数据
-		DefenderItem hero = ((PublicConfigs)ClientConfigs.Self).CfgDefener.FindItem<DefenderItem>(heroId);
+		DefenderItem hero = ClientConfigs.Self.CfgDefener.FindItem<DefenderItem>(heroId);
 		if(hero!=null)
 		{	CurDefender = hero;
 			IsRun = false;
@@ -326,7 +326,7 @@ public class Hero : MonoBehaviour {
 
 	public static Hero Create(int HeroID,Transform Tf, int level = 0,int time = 0,bool IsShowHP= true)
 	{
-		DefenderItem hero = ((PublicConfigs)ClientConfigs.Self).CfgDefener.FindItem<DefenderItem>(HeroID);		
+		DefenderItem hero = ClientConfigs.Self.CfgDefener.FindItem<DefenderItem>(HeroID);		
 		if(hero != null)
 		{
 			GameObject go = GameManager.LoadPrefabRes("Prefab/Hero/" + hero.prefab, Tf,Vector3.zero);

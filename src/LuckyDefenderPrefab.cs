@@ -31,8 +31,7 @@ public class LuckyDefenderPrefab : MonoBehaviour {
 		GameObject go = GameManager.LoadPrefabRes(PREFAB_NAME,GameManager.Self.UIRootNodeTF);
 		if( go != null)
 		{
-			LuckyDefenderPrefab prefab = go.GetComponent<LuckyDefenderPrefab>();
-			return prefab;
+			return go.GetComponent<LuckyDefenderPrefab>();
 		}
 		return null;
 	}

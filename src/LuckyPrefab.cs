@@ -104,8 +104,7 @@ public class LuckyPrefab : MonoBehaviour
 	{
 
 		SetLuckyTimesLabel ();
-		int tempRand = Random.Range (2, 4);
-		randCount = tempRand * LotteryItemPrefabList.Count;
+		randCount = Random.Range (2, 4) * LotteryItemPrefabList.Count;
 		IEnumerator itor = LotteryAnim ();
 		while (itor.MoveNext ()) {
 			yield return new WaitForSeconds (curTime);

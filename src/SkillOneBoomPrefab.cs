@@ -21,8 +21,7 @@ public class SkillOneBoomPrefab : MonoBehaviour {
         GameObject prefab = GameManager.LoadPrefabRes(PREFAB_NAME, trans, pos);
         if (prefab != null)
         {
-            SkillOneBoomPrefab battlemianPrefab = prefab.GetComponent<SkillOneBoomPrefab>();
-            return battlemianPrefab;
+            return prefab.GetComponent<SkillOneBoomPrefab>();
         }
         return null;
     }

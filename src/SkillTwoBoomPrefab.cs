@@ -22,8 +22,7 @@ public class SkillTwoBoomPrefab : MonoBehaviour {
         GameObject prefab = GameManager.LoadPrefabRes(PREFAB_NAME,trans, Vector3.zero);
         if (prefab != null)
         {
-            SkillTwoBoomPrefab SkillTwoPrefab = prefab.GetComponent<SkillTwoBoomPrefab>();
-            return SkillTwoPrefab;
+            return prefab.GetComponent<SkillTwoBoomPrefab>();
         }
         return null;
     }

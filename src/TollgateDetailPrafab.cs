@@ -180,7 +180,7 @@ public class TollgateDetailPrafab : MonoBehaviour
             speedProgressBar.value = ((1 - dItem.level) * dItem.atk_speed_add + dItem.atk_speed) * 1f / fullSpeed;
 
             curLevel = 1;
-            levelLabel.text = string.Format("1");
+            levelLabel.text = "1";
             moneyLabel.gameObject.SetActive(false);
         }
 

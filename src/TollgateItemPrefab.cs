@@ -108,8 +108,7 @@ public class TollgateItemPrefab : MonoBehaviour
         GameObject go = GameManager.LoadPrefabRes(PREFAB_NAME, trans, Vector3.zero);
         if (go != null)
         {
-            TollgateItemPrefab bmp = go.GetComponent<TollgateItemPrefab>();
-            return bmp;
+            return go.GetComponent<TollgateItemPrefab>();
         }
 
         return null;

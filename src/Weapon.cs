@@ -51,7 +51,7 @@ public class Weapon : MonoBehaviour {
 	/// </summary>
 	public void OpenFire()
 	{		
-		BulletItem bulletItem = ((PublicConfigs)ClientConfigs.Self).CfgBullet.FindItem<BulletItem>(BulletId);		
+		BulletItem bulletItem = ClientConfigs.Self.CfgBullet.FindItem<BulletItem>(BulletId);		
 		if(bulletItem != null)
 		{
 			Bullet.Create(bulletItem,direction,this.transform,level,type);
