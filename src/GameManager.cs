@@ -52,11 +52,11 @@ public class GameManager:MonoBehaviour
 	/// <returns></returns>
 	public static GameObject LoadPrefabRes(string strResName)
 	{
-		return LoadPrefabRes(strResName, self.UIRootNodeTF, new Vector3(0,0,0));
+		return LoadPrefabRes(strResName, self.UIRootNodeTF, Vector3.zero);
 	}
 	public static GameObject LoadPrefabRes(string strResName,Transform father)
 	{
-		return LoadPrefabRes(strResName, father, new Vector3(0,0,0));
+		return LoadPrefabRes(strResName, father, Vector3.zero);
 	}
 	public static GameObject LoadPrefabRes(string strResName,Vector3 vecPosition)
 	{
@@ -77,7 +77,7 @@ public class GameManager:MonoBehaviour
 			UnityEngine.Object objRes = Resources.Load(strResName, typeof(GameObject));
 			objResGo = UnityEngine.Object.Instantiate(objRes) as GameObject;
 			objResGo.transform.parent = father;
-			objResGo.transform.localScale = new Vector3(1,1,1);
+			objResGo.transform.localScale = Vector3.one;
 			objResGo.transform.localPosition = vecPosition;
 			objRes = null;
 		}

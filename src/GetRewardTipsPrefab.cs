@@ -46,7 +46,7 @@ public class GetRewardTipsPrefab : MonoBehaviour
         }
         else 
         {
-            GameObject obj = GameManager.LoadPrefabRes(PREFAB_NAME, GameManager.Self.UIRootNodeTF, new Vector3(0, 0, 0));
+            GameObject obj = GameManager.LoadPrefabRes(PREFAB_NAME, GameManager.Self.UIRootNodeTF, Vector3.zero);
             if (obj != null)
             {
                 self = obj.GetComponent<GetRewardTipsPrefab>();

@@ -25,7 +25,7 @@ public class LotteryItemPrefab : MonoBehaviour {
 	{
 		// The selected slot is drawn at 1.5 scale. Its z scale is 0, while the unselected z scale
 		// is 1.
-		get{return toggle.value?new Vector3(1.5f,1.5f,0f):new Vector3(1f,1f,1f);}
+		get{return toggle.value?new Vector3(1.5f,1.5f,0f):Vector3.one;}
 	}
 	
 	// Use this for initialization

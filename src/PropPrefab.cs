@@ -76,7 +76,7 @@ public class PropPrefab : MonoBehaviour
 	
 	private void ShowAnim2()
 	{
-		TweenScale.Begin(gameObject,0.1f,new Vector3(1,1,1));
+		TweenScale.Begin(gameObject,0.1f,Vector3.one);
 	}
 	
 	private void DestroyAnim()

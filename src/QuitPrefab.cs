@@ -49,7 +49,7 @@ public class QuitPrefab : MonoBehaviour {
     public static void Create() {
         if (self == null)
         {
-            GameObject go = GameManager.LoadPrefabRes(PREFAB_NAME, GameManager.Self.propNode, new Vector3(0, 0, 0));
+            GameObject go = GameManager.LoadPrefabRes(PREFAB_NAME, GameManager.Self.propNode, Vector3.zero);
             if (go != null)
             {
                 self = go.GetComponent<QuitPrefab>();
