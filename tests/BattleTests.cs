@@ -464,7 +464,7 @@ public class StageRuleTests : BattleTest
 	}
 }
 
-public class MendedRuleTests : BattleTest
+public class ColumnSwingAndTutorialTests : BattleTest
 {
 	[Fact]
 	public void OuterColumnsOnBothSidesStepInwardFromTheSameDistance()
