@@ -8,7 +8,7 @@ public class StartTests : GameTest
 	[Fact]
 	public void NewPlayerStartsOnStageOneWithTheFirstHero()
 	{
-		Assert.Equal(9, typeof(PublicConfigs).GetFields().Count(f => f.GetValue(ClientConfigs.Self) != null));
+		Assert.Equal(9, typeof(ClientConfigs).GetFields().Count(f => f.FieldType == typeof(ConfigTable) && f.GetValue(ClientConfigs.Self) != null));
 		PlayerObject player = PlayerObject.self;
 		Assert.Equal(1, player.CurTollgateId);
 		Assert.Equal(new[] { 1 }, player.DefenderList.Select(d => d.ConfigId));

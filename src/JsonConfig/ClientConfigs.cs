@@ -33,8 +33,11 @@ namespace JsonConfig
 		}
 	}
 
-	public class PublicConfigs
+	public class ClientConfigs
 	{
+		public static ClientConfigs Self;
+		public static bool isWP8;
+
 		public ConfigTable CfgDefener;
 		public ConfigTable CfgBullet;
 		public ConfigTable CfgMonster;
@@ -44,12 +47,6 @@ namespace JsonConfig
 		public ConfigTable CfgTollgate;
 		public ConfigTable CfgProp;
 		public ConfigTable CfgDialog;
-	}
-
-	public class ClientConfigs : PublicConfigs
-	{
-		public static ClientConfigs Self;
-		public static bool isWP8;
 
 		public ClientConfigs()
 		{
