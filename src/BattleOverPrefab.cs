@@ -32,10 +32,10 @@ public class BattleOverPrefab : MonoBehaviour {
     {
         CurItem = curTollgate;
         enDiffType = diffType;
-        GameObject difficulty = null;
+        GameObject resultEffect = null;
         if (type == 1)
         {
-			difficulty=GameManager.LoadPrefabRes("Particles/Victory/Particles_Victory", EffectNode.transform, Vector3.zero);
+			resultEffect=GameManager.LoadPrefabRes("Particles/Victory/Particles_Victory", EffectNode.transform, Vector3.zero);
             AudioManager.PlaySound("victory");
             battleResult.spriteName = "Text_zhandoushengli";
             evaluateSprite.spriteName = "Text_" + evaluate;
@@ -53,7 +53,7 @@ public class BattleOverPrefab : MonoBehaviour {
         }
         else
         {
-            difficulty = GameManager.LoadPrefabRes("Particles/Fail/Particles_Fail", EffectNode.transform, Vector3.zero);
+            resultEffect = GameManager.LoadPrefabRes("Particles/Fail/Particles_Fail", EffectNode.transform, Vector3.zero);
             AudioManager.PlaySound("fail");
             battleResult.spriteName = "Text_zhandoushibai";
 
@@ -68,13 +68,13 @@ public class BattleOverPrefab : MonoBehaviour {
             PlayerObject.self.AddGold(Sumscore * (1 + PlayerObject.self.AddGoldRatio / 100));
         }
 
-        if (difficulty != null)
+        if (resultEffect != null)
         {
             // Turns on one effect child per difficulty step: child 0 up to the index of diffType.
-            for (int i = 0; i < difficulty.transform.childCount; i++)
+            for (int i = 0; i < resultEffect.transform.childCount; i++)
             {
                 if (i <= (int)diffType)
-                    difficulty.transform.GetChild(i).gameObject.SetActive(true);
+                    resultEffect.transform.GetChild(i).gameObject.SetActive(true);
             }
         }
     }

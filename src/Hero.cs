@@ -152,9 +152,7 @@ public class Hero : MonoBehaviour {
 		// Sprite "up" is angle 90, so 90 is subtracted to rotate from the upward pose.
 		float Angle = Mathf.Atan2(vy, vx) * 180 / 3.1415926f;
 		
-		Quaternion Child = Quaternion.Euler(new Vector3(0, 0, Angle - 90));
-		
-		ContainerGo.transform.localRotation = Child;
+		ContainerGo.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, Angle - 90));
 	}
 	
 	public void SetDown(bool flag)

@@ -189,9 +189,9 @@ public class PropPrefab : MonoBehaviour
 	public static PropPrefab Create(PropItem prop ) {
 		GameObject go = GameManager.LoadPrefabRes(PREFAB_PATH+prop.prefab,GameManager.Self.propNode,Vector3.zero);
 		if (go != null) {
-			PropPrefab proprPrefab = go.GetComponent<PropPrefab>();
-			proprPrefab.Init(prop);
-			return proprPrefab;
+			PropPrefab propPrefab = go.GetComponent<PropPrefab>();
+			propPrefab.Init(prop);
+			return propPrefab;
 		}
 		return null;
 	}
@@ -199,9 +199,9 @@ public class PropPrefab : MonoBehaviour
 		PropItem prop=ClientConfigs.Self.CfgProp.FindItem<PropItem>(propID);
 		GameObject go = GameManager.LoadPrefabRes(PREFAB_PATH+prop.prefab,GameManager.Self.propNode,Vector3.zero);
 		if (go != null) {
-			PropPrefab proprPrefab = go.GetComponent<PropPrefab>();
-			proprPrefab.Init(prop,time,action,action2);
-			return proprPrefab;
+			PropPrefab propPrefab = go.GetComponent<PropPrefab>();
+			propPrefab.Init(prop,time,action,action2);
+			return propPrefab;
 		}
 		return null;
 	}

@@ -83,10 +83,10 @@ public class TollgateDetailPrafab : MonoBehaviour
         this.dType = dType;
         nameLabel.InitSmallNum(cfgItem.id);
         // 初始化部分数据
-        Dictionary<int, BaseItem> defenerList = ClientConfigs.Self.CfgDefener.GetAllItem();
+        Dictionary<int, BaseItem> defenderList = ClientConfigs.Self.CfgDefener.GetAllItem();
 
         int i = 0;
-        foreach (DefenderItem def in defenerList.Values)
+        foreach (DefenderItem def in defenderList.Values)
         {
             if (i < heroList.Count)
             {
